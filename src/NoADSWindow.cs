@@ -118,6 +118,16 @@ public class NoADSWindow : MonoBehaviour
 
     void Update()
     {
+        if (Globals.ADSMarketStte == Globals.eADSMarketState.RESET_SCREEN && GameObject.Find("txtGoAhead") != null)
+        {
+            InitScreen();
+            Globals.ADSMarketStte = Globals.eADSMarketState.DEFAULT;
+        }
+        else if (Globals.ADSMarketStte == Globals.eADSMarketState.NO_ADS)
+        {
+            ShowText("Advertising is turned off");
+            Globals.ADSMarketStte = Globals.eADSMarketState.DEFAULT;
+        }
         // Once No_ADS is true the first test short-circuits, so the config is saved only once per
         // purchase.
         if (!Config.Cfg.No_ADS && NoADSLocalStoreInfo.GoodsBalances != null && NoADSLocalStoreInfo.GoodsBalances.Count > 0 && NoADSLocalStoreInfo.GoodsBalances[NoADSLocalStoreInfo.VirtualGoods[0].ItemId] == 1)

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Tutorial : MonoBehaviour
+{
+	public static void Load()
+	{
+		Game.game.LoadLevel();
+	}
+}
