@@ -136,9 +136,9 @@ public class Level : MonoBehaviour {
 		XmlDocument xmlDoc = new XmlDocument();
 		string fileName = string.Empty;
 		
-		// The "0,#" format gives the plain number for small values, e.g. set 1 level 6 loads
+		// The "#,0" format gives the plain number for small values, e.g. set 1 level 6 loads
 		// Data/Set_1/Level_1_6.
-		fileName = string.Format("Data/Set_{0}/Level_{0}_{1}", Game.LevelSet.ToString("0,#"), Game.LevelNo.ToString("0,#"));
+		fileName = string.Format("Data/Set_{0}/Level_{0}_{1}", Game.LevelSet.ToString("#,0"), Game.LevelNo.ToString("#,0"));
 		
 		try
 		{

@@ -133,7 +133,8 @@ public class Spell : Actor
 		{
 		case Globals.eActorTypes.A_Spell_Fork:
 			if (soul == null || soul.Type == Globals.eActorTypes.A_SOUL_FIRST ||
-			    (soul.Mode != Soul.eSoulMode.SM_InPump && soul.Mode != Soul.eSoulMode.SM_InWood && soul.Mode != Soul.eSoulMode.SM_InCoal))
+			    (soul.Mode != Soul.eSoulMode.SM_InPump && soul.Mode != Soul.eSoulMode.SM_InWood &&
+			     soul.Mode != Soul.eSoulMode.SM_InCoal && soul.Mode != Soul.eSoulMode.SM_InWheel))
 			{
 				return false;
 			}

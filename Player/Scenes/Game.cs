@@ -8,7 +8,7 @@ static partial class Scenes
 		Build.Common();
 		for (int i = 1; i <= 5; i++)
 		{
-			Build.Blank("Background_" + i);
+			Resources.Register("Background_" + i, Build.Blank("Background_" + i));
 		}
 		Resources.Register("Audio/InGame", Build.Clip("InGame"));
 		Resources.Register("Audio/InGame1", Build.Clip("InGame1"));
@@ -69,9 +69,9 @@ static partial class Scenes
 		MonsterPrefab<MonsterTrader>("Monster_Trader", "Monster_Trader", Globals.eActorTypes.A_Trader, 100f, 120f);
 		MonsterPrefab<MonsterBangladeso>("Monster_Bangladeso", "Monster", Globals.eActorTypes.A_Bangladeso, 90f, 110f);
 
-		ResourcePrefab("Resource_Water", "ResourceWater", Globals.eActorTypes.A_Storage_Water);
-		ResourcePrefab("Resource_Wood", "ResourceWood", Globals.eActorTypes.A_Storage_Wood);
-		ResourcePrefab("Resource_Coal", "ResourceCoal", Globals.eActorTypes.A_Storage_Coal);
+		ResourcePrefab("Resource_Water", "ResourceWater", Globals.eActorTypes.A_Storage_Water, -150f);
+		ResourcePrefab("Resource_Wood", "ResourceWood", Globals.eActorTypes.A_Storage_Wood, 0f);
+		ResourcePrefab("Resource_Coal", "ResourceCoal", Globals.eActorTypes.A_Storage_Coal, 150f);
 
 		SpellPrefabs();
 
@@ -145,9 +145,10 @@ static partial class Scenes
 		return ActorPrefab<T>(path, tag, type, w, h).gameObject;
 	}
 
-	static void ResourcePrefab(string path, string tag, Globals.eActorTypes type)
+	static void ResourcePrefab(string path, string tag, Globals.eActorTypes type, float x)
 	{
 		GameObject go = ActorPrefab<Resource>(path, tag, type, 100f, 100f).gameObject;
+		go.transform.position = new Vector3(x, 370f, 0f);
 		Build.Sprite(tag + "_Move", 0f, 0f, parent: go);
 		Build.Sprite("ProgressLine", 0f, -55f, parent: go);
 	}

@@ -10,8 +10,6 @@ static partial class Scenes
 		GameObject menu = Build.Obj("Menu");
 		Build.Analytics(menu);
 		menu.AddComponent<Menu>().SpriteButtonQuit = Build.Blank("ButtonQuit");
-		Build.Obj("Settings").AddComponent<Settings>();
-		Build.Obj("World").AddComponent<World>();
 		Build.Sprite("Menu_Bck", 0f, 0f);
 		Build.Decor("TextVersion", 540f, -390f);
 
@@ -44,6 +42,10 @@ static partial class Scenes
 		Build.Text("ResetText", 0f, 0f, "Reset all results?", ask);
 		Build.Btn("btnResetYes", -100f, -200f, parent: ask, text: "Yes").GetComponent<BoxCollider2D>().size = new Vector2(160f, 80f);
 		Build.Btn("btnResetNo", 100f, -200f, parent: ask, text: "No").GetComponent<BoxCollider2D>().size = new Vector2(160f, 80f);
+
+		// after the buttons: Settings' Start swaps their sprites, which needs them started
+		Build.Obj("Settings").AddComponent<Settings>();
+		Build.Obj("World").AddComponent<World>();
 	}
 
 	static void SetSprites(Button btn, string normal, string over)
@@ -99,8 +101,9 @@ static partial class Scenes
 		Build.Text("LevelText3", 2f, 3f, parent: level);
 		Build.Sprite("Lock", 0f, 0f, parent: level);
 		GameObject robots = Build.Obj("Robots", 0f, 40f, level);
+		// dark until ButtonLevel lights the robots earned
 		for (int i = 1; i <= 3; i++)
-			Build.Sprite("Winner" + i, (i - 2) * 40f, 0f, parent: robots);
+			Build.Sprite("Winner" + i, (i - 2) * 40f, 0f, parent: robots).GetComponent<SpriteRenderer>().color = new Color(0f, 0f, 0f, 0.5f);
 	}
 
 	public static void scMenuSettings()

@@ -103,7 +103,7 @@ namespace UnityEngine
 			Time.Advance();
 			Awaken();
 			List<MonoBehaviour> starting;
-			while ((starting = LiveBehaviours().OfType<MonoBehaviour>().Where(b => b.enabled && !b._started && !b._destroyed).ToList()).Count > 0)
+			while ((starting = LiveBehaviours().OfType<MonoBehaviour>().Where(b => b.enabled && !b._started && !b._destroyed && !_pendingDestroy.Contains(b)).ToList()).Count > 0)
 			{
 				foreach (MonoBehaviour b in starting)
 				{
