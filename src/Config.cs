@@ -131,14 +131,21 @@ public class Config
 	/// </summary>
 	public static void SaveStatInfo(bool completed)
 	{
+		// In the level the stores are counted as they stand; after it, as the level left them.
 		int score = Game.Coin;
-		score += (Game.ResourceWater != null) ? (int)Game.ResourceWater.Capacity : Game.LevelEnd_Water;
-		score += (Game.ResourceWood != null) ? (int)Game.ResourceWood.Capacity : Game.LevelEnd_Wood;
-		score += (Game.ResourceCoal != null) ? (int)Game.ResourceCoal.Capacity : Game.LevelEnd_Coal;
+		if (Game.game != null)
+			score += Units(Game.ResourceWater) + Units(Game.ResourceWood) + Units(Game.ResourceCoal);
+		else
+			score += Game.LevelEnd_Water + Game.LevelEnd_Wood + Game.LevelEnd_Coal;
 
 		string record = string.Join("\t", new string[] {
 			Cfg.PlayerName, Game.LevelSet.ToString(), Game.LevelNo.ToString(), score.ToString(), completed ? "1" : "0" });
 		File.AppendAllText(StatPath, record + "\n");
+	}
+
+	static int Units(Resource resource)
+	{
+		return resource != null ? (int)resource.Capacity : 0;
 	}
 
 	public static List<string> ReadStatInfo()

@@ -317,10 +317,10 @@ public class Game : MonoBehaviour
 
 		if (IsLevelEnd())
 		{
+			Config.SaveStatInfo(true);
 			LevelEnd_Water = (int)((ResourceWater != null) ? ResourceWater.Capacity : 0);
 			LevelEnd_Wood = (int)((ResourceWood != null) ? ResourceWood.Capacity : 0);
 			LevelEnd_Coal = (int)((ResourceCoal != null) ? ResourceCoal.Capacity : 0);
-			Config.SaveStatInfo(true);
 			
 			Application.LoadLevel("scLevelEnd");
 		}

@@ -50,8 +50,6 @@ public class GameAnalytics : MonoBehaviour
 			WWW www = new WWW(ServerUrl + "/stat", form);
 			yield return www;
 
-			if (bLog)
-				Debug.Log("stat " + record.Replace('\t', ' ') + ": " + (www.error ?? www.text));
 			if (www.error != null)
 				yield break;
 

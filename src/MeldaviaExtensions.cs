@@ -1,37 +1,25 @@
+using System;
 using UnityEngine;
 
 public static class MeldaviaExtensions
 {
 	public static GameObject FindChildByName(this GameObject go, string name)
 	{
-		Transform t = go.transform;
-		for (int i = 0; i < t.childCount; i++)
-		{
-			GameObject child = t.GetChild(i).gameObject;
-			if (child.name == name)
-			{
-				return child;
-			}
-			GameObject found = child.FindChildByName(name);
-			if (found != null)
-			{
-				return found;
-			}
-		}
-		return null;
+		return FindChild(go, child => child.name == name);
 	}
 
 	public static GameObject FindChildByTag(this GameObject go, string tag)
+	{
+		return FindChild(go, child => child.tag == tag);
+	}
+
+	static GameObject FindChild(GameObject go, Func<GameObject, bool> match)
 	{
 		Transform t = go.transform;
 		for (int i = 0; i < t.childCount; i++)
 		{
 			GameObject child = t.GetChild(i).gameObject;
-			if (child.tag == tag)
-			{
-				return child;
-			}
-			GameObject found = child.FindChildByTag(tag);
+			GameObject found = match(child) ? child : FindChild(child, match);
 			if (found != null)
 			{
 				return found;

@@ -19,6 +19,7 @@ public abstract class Play : IDisposable
 	{
 		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", DataPath);
 		Engine.Output = Output.Add;
+		Config.Cfg = new Config();
 	}
 
 	protected void Start(string scene = "scMenu")

@@ -40,6 +40,11 @@ static partial class Scenes
 		Build.Btn("btnReplay", 0f, 50f, parent: pause, text: "Replay");
 		Build.Btn("btnLevels", 0f, -50f, parent: pause, text: "Levels");
 		Build.Btn("btnMainMenu", 0f, -150f, parent: pause, text: "Main menu");
+		// the panel's buttons lie in front of the level
+		foreach (Transform button in pause.transform)
+		{
+			button.localPosition = new Vector3(button.localPosition.x, button.localPosition.y, -1f);
+		}
 
 		KettlePrefab("Station_Kettle1", Globals.eActorTypes.A_Kettle, 120f);
 		KettlePrefab("Station_Kettle2", Globals.eActorTypes.A_BigKettle, 160f);

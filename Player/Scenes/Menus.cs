@@ -141,6 +141,7 @@ static partial class Scenes
 		Build.Btn("btnMenu", -300f, -300f, parent: buttons, text: "Menu");
 		Build.Btn("btnReplay", 0f, -300f, parent: buttons, text: "Replay");
 		Build.Btn("btnNext", 300f, -300f, parent: buttons, text: "Next");
+		Build.Btn("btnLeaderBoard", 0f, -200f, "scLeaderBoard", buttons, "Leaderboard");
 
 		// the stores left stack from y 150; the banners, texts and coin wait off screen
 		foreach (string res in new string[] { "Water", "Wood", "Coal" })
