@@ -90,13 +90,19 @@ public class GameTests : Play
 		Assert.Equal(Globals.eActorTypes.A_Normal, strong.Type);
 		Assert.Equal(M.SM_Normal, strong.Mode);
 		Assert.Equal(20f + 20f * 0.66f, Game.ResourceWood.Capacity, 0.2f);
-		Run("drag Soul_Normal(Clone) Station_Wood(Clone)");
-		Soul normal = Soul("Soul_Normal(Clone)");
-		Assert.Equal(M.SM_Normal, normal.Mode);
+		AssertRefusedWalksOn("Soul_Normal(Clone)", "Station_Wood(Clone)");
+	}
+
+	// a soul dropped on a station that does not take it: the collide sound, and it walks on
+	void AssertRefusedWalksOn(string soul, string station)
+	{
+		Run("drag " + soul + " " + station);
+		Soul refused = Soul(soul);
+		Assert.Equal(M.SM_Normal, refused.Mode);
 		Assert.True(Printed(Collide));
-		Vector3 dropped = normal.transform.position;
+		Vector3 dropped = refused.transform.position;
 		Run("wait 0.5");
-		Assert.NotEqual(dropped, normal.transform.position);
+		Assert.NotEqual(dropped, refused.transform.position);
 	}
 
 	[Fact]
@@ -239,13 +245,7 @@ public class GameTests : Play
 		Run("drag Soul_Spy(Clone) Station_Cage(Clone)", "wait 2");
 		Assert.Equal(M.SM_InCage, Soul("Soul_Spy(Clone)").Mode);
 		Assert.False(Printed(Collide));
-		Run("drag Soul_Normal(Clone) Station_Cage(Clone)");
-		Soul normal = Soul("Soul_Normal(Clone)");
-		Assert.Equal(M.SM_Normal, normal.Mode);
-		Assert.True(Printed(Collide));
-		Vector3 dropped = normal.transform.position;
-		Run("wait 0.5");
-		Assert.NotEqual(dropped, normal.transform.position);
+		AssertRefusedWalksOn("Soul_Normal(Clone)", "Station_Cage(Clone)");
 	}
 
 	[Fact]
