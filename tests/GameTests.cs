@@ -10,19 +10,7 @@ public class GameTests : Play
 {
 	const string Collide = "sound: SoundCollide";
 
-	void Level(int set, int no)
-	{
-		Game.LevelSet = set;
-		Game.LevelNo = no;
-		Start("scGame");
-		Run("wait 0.1");
-	}
-
-	static Soul Soul(string name) { return Find(name).GetComponent<Soul>(); }
-
 	static Kettle Kettle(string name) { return Find(name).GetComponent<Kettle>(); }
-
-	static Vector3 At(string name) { return Find(name).transform.position; }
 
 	static XmlNode Node(string xml)
 	{
@@ -30,8 +18,6 @@ public class GameTests : Play
 		doc.LoadXml(xml);
 		return doc.DocumentElement;
 	}
-
-	string LastScene() { return Output.Last(l => l.StartsWith("scene: ")); }
 
 	[Fact]
 	public void LevelStandsWhereItsDataSaysWithItsMusicAndBackgroundAndCountsBirths()
@@ -58,7 +44,7 @@ public class GameTests : Play
 		Drag.Position = -100f;
 		Start();
 		Run("tap btnPlay", "wait 3", "tap Set1", "tap ButtonLevel(Clone)", "wait 0.1", "drag Soul_Normal(Clone) Station_Kettle1(Clone)");
-		Soul soul = Soul("Soul_Normal(Clone)");
+		Soul soul = SoulOf("Soul_Normal(Clone)");
 		Kettle kettle = Kettle("Station_Kettle1(Clone)");
 		Assert.Equal(M.SM_InKettle, soul.Mode);
 		Run("wait 5.1");
@@ -75,16 +61,16 @@ public class GameTests : Play
 		Assert.Equal(1, Game.SoulsSaved);
 		kettle.DecreaseWaterState(2);
 		Run("drag Soul_Normal(Clone) Station_Kettle1(Clone)");
-		Assert.Equal(M.SM_Normal, Soul("Soul_Normal(Clone)").Mode);
+		Assert.Equal(M.SM_Normal, SoulOf("Soul_Normal(Clone)").Mode);
 		Assert.True(Printed(Collide));
 	}
 
 	[Fact]
 	public void StrongSoulWorksAtWoodFillsTheStoreAndTurnsNormalWhileANormalSoulIsRefused()
 	{
-		Level(1, 4);
+		PlayLevel(1, 4);
 		Run("drag Soul_Strong(Clone) Station_Wood(Clone)");
-		Soul strong = Soul("Soul_Strong(Clone)");
+		Soul strong = SoulOf("Soul_Strong(Clone)");
 		Assert.Equal(M.SM_InWood, strong.Mode);
 		Run("wait 20");
 		Assert.Equal(Globals.eActorTypes.A_Normal, strong.Type);
@@ -97,7 +83,7 @@ public class GameTests : Play
 	void AssertRefusedWalksOn(string soul, string station)
 	{
 		Run("drag " + soul + " " + station);
-		Soul refused = Soul(soul);
+		Soul refused = SoulOf(soul);
 		Assert.Equal(M.SM_Normal, refused.Mode);
 		Assert.True(Printed(Collide));
 		Vector3 dropped = refused.transform.position;
@@ -108,7 +94,7 @@ public class GameTests : Play
 	[Fact]
 	public void FireBurnsDownAndWoodRelightsItForTenEachUntilTheStoreRunsLow()
 	{
-		Level(1, 4);
+		PlayLevel(1, 4);
 		Kettle kettle = Kettle("Station_Kettle1(Clone)");
 		Run("wait 20");
 		Assert.Equal(0, kettle.FireState);
@@ -128,7 +114,7 @@ public class GameTests : Play
 	[Fact]
 	public void WaterGivesThreeUsesAndCoalFeedsOnlyABurningFire()
 	{
-		Level(1, 5);
+		PlayLevel(1, 5);
 		Resource.Create(Node("<ActorResource Style=\"Resource_Water\" AktCapacity=\"20\"/>"));
 		Kettle kettle = Kettle("Station_Kettle1(Clone)");
 		kettle.DecreaseWaterState(3);
@@ -147,7 +133,7 @@ public class GameTests : Play
 	[Fact]
 	public void EverySoulSavedOpensLevelEndWithTheCoinsAndStoresLeft()
 	{
-		Level(1, 2);
+		PlayLevel(1, 2);
 		Run("drag Soul_Normal(Clone) Station_Kettle2(Clone)", "wait 1.5", "drag Soul_Normal(Clone)#2 Station_Kettle2(Clone)", "wait 5.2",
 			"drag Soul_Normal(Clone)#3 Station_Kettle2(Clone)", "drag Soul_Normal(Clone)#4 Station_Kettle2(Clone)", "wait 10");
 		Assert.DoesNotContain("scene: scLevelEnd", Output);
@@ -156,13 +142,13 @@ public class GameTests : Play
 		Assert.Equal(new[] { 40, 50 }, new[] { Game.Coin, Game.LevelEnd_Water });
 		Assert.Equal(new[] { "\t1\t2\t90\t1" }, Config.ReadStatInfo());
 		Run("wait 4");
-		Assert.Equal("90", MenuTests.Label("ScoreValue"));
+		Assert.Equal("90", Label("ScoreValue"));
 	}
 
 	[Fact]
 	public void PauseSlidesInAndStopsTimeContinueResumesAndLevelsOrMenuLeaveWithARecord()
 	{
-		Level(1, 1);
+		PlayLevel(1, 1);
 		Kettle kettle = Kettle("Station_Kettle1(Clone)");
 		Run("tap btnPause", "wait 0.5");
 		Assert.Equal(0f, At("MenuPause").y);
@@ -175,7 +161,7 @@ public class GameTests : Play
 		Run("tap btnPause", "wait 0.5", "tap btnLevels");
 		Assert.Equal("scene: scMenuLevelSelect", LastScene());
 		Assert.Equal(1f, Time.timeScale);
-		Level(1, 1);
+		PlayLevel(1, 1);
 		Run("tap btnPause", "wait 0.5", "tap btnMainMenu");
 		Assert.Equal("scene: scMenu", LastScene());
 		Assert.Equal(new[] { "\t1\t1\t0\t0", "\t1\t1\t0\t0" }, Config.ReadStatInfo());
@@ -184,7 +170,7 @@ public class GameTests : Play
 	[Fact]
 	public void KettleFireOutWithSoulsWaitingAndNoWoodLosesAndReplayRestarts()
 	{
-		Level(1, 1);
+		PlayLevel(1, 1);
 		Run("wait 49.5");
 		Assert.False(Printed("sound: SoundLostGame"));
 		Run("wait 1");
@@ -200,7 +186,7 @@ public class GameTests : Play
 	[Fact]
 	public void EachStationTakesOnlyItsSoulsAndRefusesTheRestWithTheCollideSound()
 	{
-		Level(1, 1);
+		PlayLevel(1, 1);
 		string[] types = { "Normal", "Fat", "Strong", "Spit", "Urinate", "Hypnotize", "Thief", "Spy", "Boss" };
 		foreach (string t in types.Skip(1))
 		{
@@ -216,7 +202,7 @@ public class GameTests : Play
 		foreach (string s in new[] { "Kettle1", "Wheel", "Wood", "Coal", "Pump", "BigPump", "Cage" })
 		{
 			GameObject station = Find("Station_" + s + "(Clone)");
-			taken[s] = string.Join(" ", types.Where(t => Takes(Soul("Soul_" + t + "(Clone)"), station)));
+			taken[s] = string.Join(" ", types.Where(t => Takes(SoulOf("Soul_" + t + "(Clone)"), station)));
 		}
 		Assert.Equal("Normal", taken["Kettle1"]);
 		Assert.Equal("Fat Spit Urinate", taken["Wheel"]);
@@ -241,9 +227,9 @@ public class GameTests : Play
 	[Fact]
 	public void FullCageRefusesASoulWithTheCollideSoundAndItWalksOn()
 	{
-		Level(1, 12);
+		PlayLevel(1, 12);
 		Run("drag Soul_Spy(Clone) Station_Cage(Clone)", "wait 2");
-		Assert.Equal(M.SM_InCage, Soul("Soul_Spy(Clone)").Mode);
+		Assert.Equal(M.SM_InCage, SoulOf("Soul_Spy(Clone)").Mode);
 		Assert.False(Printed(Collide));
 		AssertRefusedWalksOn("Soul_Normal(Clone)", "Station_Cage(Clone)");
 	}
@@ -251,13 +237,13 @@ public class GameTests : Play
 	[Fact]
 	public void BigPumpFillsTheWaterStoreFasterWithTwoStrongSouls()
 	{
-		Level(1, 11);
+		PlayLevel(1, 11);
 		Run("drag Soul_Strong(Clone) Station_BigPump(Clone)");
 		float before = Game.ResourceWater.Capacity;
 		Run("wait 1");
 		Assert.Equal(1f, Game.ResourceWater.Capacity - before, 0.05f);
 		Run("drag Soul_Strong(Clone)#2 Station_BigPump(Clone)");
-		Assert.Equal(M.SM_InPump, Soul("Soul_Strong(Clone)#2").Mode);
+		Assert.Equal(M.SM_InPump, SoulOf("Soul_Strong(Clone)#2").Mode);
 		before = Game.ResourceWater.Capacity;
 		Run("wait 1");
 		Assert.Equal(2 * 1.8f, Game.ResourceWater.Capacity - before, 0.05f);

@@ -82,13 +82,9 @@ public class LeaderBoardTests : Play, IClassFixture<GameServer>
 		Run("load scLevelEnd", "wait 4");
 	}
 
-	static float Y(string name) { return Find(name).transform.position.y; }
-
 	static TextMesh Cell(int row, string name) { return Find("LBPlayerItem(Clone)#" + row).FindChildByName(name).GetComponent<TextMesh>(); }
 
 	static bool Shown(string label) { return GUI.Drawn.Any(i => i.Text == label); }
-
-	string LastScene() { return Output.Last(l => l.StartsWith("scene: ")); }
 
 	[Fact]
 	public void WonLevelIsKeptOfflineAndSentByTheNextMainMenu()
@@ -120,9 +116,9 @@ public class LeaderBoardTests : Play, IClassFixture<GameServer>
 		Stat("", 3, 1, 120);
 		End(3, 1, 100);
 		Assert.Equal("World Record: 120", Text("WorldRecordInfo"));
-		Assert.Equal(1000f, Y("WorldRecord"));
+		Assert.Equal(1000f, At("WorldRecord").y);
 		End(3, 1, 150);
-		Assert.Equal(300f, Y("WorldRecord"));
+		Assert.Equal(300f, At("WorldRecord").y);
 	}
 
 	[Fact]
@@ -138,9 +134,9 @@ public class LeaderBoardTests : Play, IClassFixture<GameServer>
 			Enumerable.Range(1, 5).Select(r => Cell(r, "Order").text + " " + Cell(r, "PlayerName").text + " " + Cell(r, "Score").text));
 		Assert.Equal(new[] { Color.white, Color.red, Color.white }, Enumerable.Range(1, 3).Select(r => Cell(r, "PlayerName").color));
 		Assert.Null(Find("LBPlayerItem(Clone)#6"));
-		float top = Y("LBPlayerItem(Clone)");
+		float top = At("LBPlayerItem(Clone)").y;
 		Run("drag 0,0 0,100", "wait 1");
-		Assert.InRange(Y("LBPlayerItem(Clone)") - top, 100f, 400f);
+		Assert.InRange(At("LBPlayerItem(Clone)").y - top, 100f, 400f);
 		Run("tap btnBack");
 		Assert.Equal("scene: scLevelEnd", LastScene());
 		Start();
@@ -154,7 +150,7 @@ public class LeaderBoardTests : Play, IClassFixture<GameServer>
 		new WWW(_url + "/name", NameForm("Taken One"));
 		End(5, 3, 80);
 		Run("gui #1", "gui OK");
-		Assert.Equal(-1000f, Y("Buttons"));
+		Assert.Equal(-1000f, At("Buttons").y);
 		Assert.True(Shown("ENTER YOUR NICKNAME"));
 		Assert.False(Shown("ERROR"));
 		Run("type Taken One!", "wait 0.1", "gui OK", "wait 2.8");
@@ -164,7 +160,7 @@ public class LeaderBoardTests : Play, IClassFixture<GameServer>
 		Run("wait 4", "gui #1", "type Zed_42 the Best Player", "wait 0.1");
 		Assert.Equal("Zed42 the Best Play", GUI.Drawn.Single(i => i.Kind == "field").Text);
 		Run("gui OK", "wait 0.1");
-		Assert.Equal(-30f, Y("Buttons"));
+		Assert.Equal(-30f, At("Buttons").y);
 		Config.ReadCfg();
 		Assert.Equal("Zed42 the Best Play", Config.Cfg.PlayerName);
 		Assert.Empty(Config.ReadStatInfo());
@@ -182,7 +178,7 @@ public class LeaderBoardTests : Play, IClassFixture<GameServer>
 		Assert.True(Shown("ENTER YOUR NICKNAME"));
 		Run("gui X");
 		Assert.False(Shown("ENTER YOUR NICKNAME"));
-		Assert.Equal(-30f, Y("Buttons"));
+		Assert.Equal(-30f, At("Buttons").y);
 		Run("tap btnNext");
 		Assert.Equal("scene: scGame", LastScene());
 		Assert.Equal("", Config.Cfg.PlayerName);

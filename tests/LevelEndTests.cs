@@ -21,12 +21,6 @@ public class LevelEndTests : Play
 		Run("load scLevelEnd");
 	}
 
-	static string Label(string name) { return MenuTests.Label(name); }
-
-	static Vector3 At(string name) { return Find(name).transform.position; }
-
-	string LastScene() { return Output.Last(l => l.StartsWith("scene: ")); }
-
 	[Fact]
 	public void TallyCountsCoinsThenDrainsStoresOneAfterAnother()
 	{

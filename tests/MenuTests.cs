@@ -13,12 +13,6 @@ public class MenuTests : Play
 		Config.SaveCfg();
 	}
 
-	internal static string Label(string name) { return Find(name).GetComponentsInChildren<TextMesh>()[0].text; }
-
-	internal string LastScene() { return Output.Last(l => l.StartsWith("scene: ")); }
-
-	static float Y(string name) { return Find(name).transform.position.y; }
-
 	// "OBJECT/Lock": is its lock icon shown
 	static bool Lock(string path)
 	{
@@ -47,7 +41,7 @@ public class MenuTests : Play
 	{
 		Start();
 		Run("tap btnSettings", "wait 1");
-		Assert.Equal(new[] { -120f, 0f, 120f, 240f }, new[] { "btnMusic", "btnSound", "btnNoADS", "btnReset" }.Select(Y));
+		Assert.Equal(new[] { -120f, 0f, 120f, 240f }, new[] { "btnMusic", "btnSound", "btnNoADS", "btnReset" }.Select(n => At(n).y));
 		Run("tap btnSound", "tap btnMusic");
 		Assert.True(Camera.main.audio.mute);
 		Start();
@@ -55,7 +49,7 @@ public class MenuTests : Play
 		Assert.Equal("btnSound_Off", Find("btnSound").GetComponent<SpriteRenderer>().sprite.name);
 		Assert.True(Camera.main.audio.mute);
 		Run("tap btnSettings", "wait 1", "tap btnSettings", "wait 1");
-		Assert.Equal(-250f, Y("btnReset"));
+		Assert.Equal(-250f, At("btnReset").y);
 		Run("tap btnSettings", "wait 1", "tap btnNoADS");
 		Assert.Equal("scene: scNoAdvertisement", LastScene());
 	}
@@ -66,10 +60,10 @@ public class MenuTests : Play
 		Save(c => c.Results[0, 0] = 100);
 		Start();
 		Run("tap btnSettings", "wait 1", "tap btnReset", "wait 0.5", "tap btnPlay");
-		Assert.Equal(0f, Y("ResetAsk"));
+		Assert.Equal(0f, At("ResetAsk").y);
 		Assert.DoesNotContain("scene: scMenuSetSelect", Output);
 		Run("tap btnResetNo", "wait 1");
-		Assert.Equal(900f, Y("ResetAsk"));
+		Assert.Equal(900f, At("ResetAsk").y);
 		Assert.Equal(100, Config.Cfg.Results[0, 0]);
 		Run("tap btnSettings", "wait 1", "tap btnReset", "wait 0.5", "tap btnResetYes", "wait 1");
 		Start();
@@ -81,11 +75,11 @@ public class MenuTests : Play
 	{
 		Start();
 		Run("tap btnWorld", "wait 1", "tap btnFacebook", "tap btnTwiter");
-		Assert.Equal(new[] { -120f, 0f, 120f }, new[] { "btnFacebook", "btnTwiter", "btnLeaderBoard" }.Select(Y));
+		Assert.Equal(new[] { -120f, 0f, 120f }, new[] { "btnFacebook", "btnTwiter", "btnLeaderBoard" }.Select(n => At(n).y));
 		Assert.Contains(Output, l => l.StartsWith("url: https://www.facebook.com/"));
 		Assert.Contains("url: https://twitter.com/Example_Studio", Output);
 		Run("tap btnWorld", "wait 1");
-		Assert.Equal(-250f, Y("btnLeaderBoard"));
+		Assert.Equal(-250f, At("btnLeaderBoard").y);
 		Run("tap btnWorld", "wait 1", "tap btnLeaderBoard");
 		Assert.Equal("scene: scLeaderBoard", LastScene());
 		Assert.Equal(new[] { -1, -1 }, new[] { Game.LevelSet, Game.LevelNo });
@@ -99,7 +93,7 @@ public class MenuTests : Play
 		Start();
 		Run("tap btnPlay", "wait 3", "drag 0,0 0,120", "wait 3", "drag 0,0 0,120", "wait 3");
 		Assert.Equal("scene: scMenuSetSelect", LastScene());
-		Assert.Equal(0f, Y("Set3"), 1);
+		Assert.Equal(0f, At("Set3").y, 1);
 		Assert.Equal(new[] { false, false, true }, new[] { "Set1/Lock", "Set2/Lock", "Set3/Lock" }.Select(Lock));
 		Run("tap Set3", "wait 3", "tap Set2");
 		Assert.Equal("scene: scMenuLevelSelect", LastScene());
@@ -134,10 +128,10 @@ public class MenuTests : Play
 		Assert.Equal(2, Config.Cfg.Difficulty);
 		Run("tap btnDifficulty", "tap btnReset", "wait 0.5", "tap btnMusic");
 		Assert.Equal("Easy", Label("btnDifficulty"));
-		Assert.Equal(0f, Y("MenuReset"));
+		Assert.Equal(0f, At("MenuReset").y);
 		Assert.True(Config.Cfg.MusicOn);
 		Run("tap btnResetNo", "wait 0.5");
-		Assert.Equal(900f, Y("MenuReset"));
+		Assert.Equal(900f, At("MenuReset").y);
 	}
 
 	[Fact]

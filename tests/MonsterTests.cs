@@ -4,23 +4,12 @@ using Xunit;
 
 public class MonsterTests : Play
 {
-	internal void Level(int no)
-	{
-		Game.LevelSet = 1;
-		Game.LevelNo = no;
-		Start("scGame");
-	}
-
-	internal static Soul SoulOf(string name) { return Find(name).GetComponent<Soul>(); }
-
-	internal static Vector3 At(string name) { return Find(name).transform.position; }
-
 	internal static bool Shown(string name) { return Find(name).renderer.enabled; }
 
 	[Fact]
 	public void SpiderHoldsASoulGreenBurnsInTheFireAndTheSoulWalksOn()
 	{
-		Level(6);
+		PlayLevel(1, 6);
 		Run("wait 1.5");
 		Assert.False(Shown("Monster_Spider(Clone)"));
 		Run("wait 1.5", "drag Soul_Normal(Clone) Monster_Spider(Clone)");
@@ -40,7 +29,7 @@ public class MonsterTests : Play
 	[Fact]
 	public void BugUnburiesDrainsAKettleRedAndATapKillsAWanderingBug()
 	{
-		Level(7);
+		PlayLevel(1, 7);
 		Run("wait 1.5");
 		Assert.True(Shown("Monster_Bug(Clone)#2"));
 		Assert.Equal(new Vector3(-400, 200, 0), At("Monster_Bug(Clone)#2"));
@@ -62,7 +51,7 @@ public class MonsterTests : Play
 	[Fact]
 	public void DrainingBugDoesNotDieFromATap()
 	{
-		Level(7);
+		PlayLevel(1, 7);
 		Run("wait 4", "tap Monster_Bug(Clone)", "wait 3");
 		Assert.False(Printed("sound: SoundMonster_KillBug"));
 		Assert.Equal(2, Host.Show().Count(l => l.StartsWith("Monster_Bug(Clone) ")));
@@ -72,7 +61,7 @@ public class MonsterTests : Play
 	[Fact]
 	public void TraderBlinksBuysAStoreForTwentyAndSellsOneForTen()
 	{
-		Level(8);
+		PlayLevel(1, 8);
 		Run("wait 0.5");
 		Assert.False(Shown("Monster_Trader(Clone)"));
 		Run("wait 1", "drag Resource_Water(Clone) Monster_Trader(Clone)");
@@ -94,7 +83,7 @@ public class MonsterTests : Play
 	[Fact]
 	public void TraderRefusesUnderTwentyCoinsWithTheCollideSoundAlone()
 	{
-		Level(8);
+		PlayLevel(1, 8);
 		Run("wait 3");
 		Game.Coin = 19;
 		int n = Output.Count;
@@ -107,7 +96,7 @@ public class MonsterTests : Play
 	[Fact]
 	public void CoinBearerLaughsAndHidesOnALateTapAndPays25OnAQuickOne()
 	{
-		Level(9);
+		PlayLevel(1, 9);
 		Run("wait 2.5");
 		Assert.NotNull(Find("Fire_Small(Clone)"));
 		Assert.NotNull(Find("CoinSmall_Rotation(Clone)"));
@@ -126,14 +115,14 @@ public class MonsterTests : Play
 	[Fact]
 	public void SpitSoulSpitsAndUrinateSoulPutsOutAKettleAfterTheirProtection()
 	{
-		Level(13);
+		PlayLevel(1, 13);
 		Run("wait 4.9");
 		Assert.False(Printed("sound: SoundSoulSpit"));
 		Run("wait 10");
 		Assert.True(Printed("sound: SoundSoulSpit"));
 		Assert.NotNull(Find("Soul_Spit_Spit(Clone)"));
 
-		Level(14);
+		PlayLevel(1, 14);
 		Run("wait 6", "drag Soul_Urinate(Clone) -75,-240");
 		Assert.Equal(Soul.eSoulMode.SM_DemageUrinate, SoulOf("Soul_Urinate(Clone)").Mode);
 		Assert.True(Printed("sound: SoundSoulUrinate"));
@@ -145,7 +134,7 @@ public class MonsterTests : Play
 	[Fact]
 	public void HypnotizeSoulDrainsTheSmallDevilAndThiefDrainsTheStore()
 	{
-		Level(15);
+		PlayLevel(1, 15);
 		Run("wait 6", "drag Soul_Hypnotize(Clone) -340,-190");
 		Station coal = Find("Station_Coal(Clone)").GetComponent<Station>();
 		Assert.Equal(Soul.eSoulMode.SM_DemageHypnotize, SoulOf("Soul_Hypnotize(Clone)").Mode);
@@ -155,7 +144,7 @@ public class MonsterTests : Play
 		Assert.False(Find("Station_Coal(Clone)").FindChildByName("DevilSmall").renderer.enabled);
 		Assert.Equal(Soul.eSoulMode.SM_Normal, SoulOf("Soul_Hypnotize(Clone)").Mode);
 
-		Level(16);
+		PlayLevel(1, 16);
 		Run("wait 6", "drag Soul_Thief(Clone) -340,-190");
 		Assert.Equal(Soul.eSoulMode.SM_DemageThief, SoulOf("Soul_Thief(Clone)").Mode);
 		Run("wait 3");
@@ -168,7 +157,7 @@ public class MonsterTests : Play
 	[Fact]
 	public void SpyLeavesTheCoalStationAndTheCageAfterItsTime()
 	{
-		Level(12);
+		PlayLevel(1, 12);
 		Run("wait 6", "drag Soul_Spy(Clone) Station_Coal(Clone)", "wait 3.5");
 		Soul spy = SoulOf("Soul_Spy(Clone)");
 		Assert.Equal(Soul.eSoulMode.SM_InCoal, spy.Mode);
@@ -183,7 +172,7 @@ public class MonsterTests : Play
 	[Fact]
 	public void BossStopsAWorkingStationForThreeSecondsAndItsSoulWalksOff()
 	{
-		Level(17);
+		PlayLevel(1, 17);
 		Run("wait 6", "drag Soul_Strong(Clone) Station_Wood(Clone)");
 		Station wood = Find("Station_Wood(Clone)").GetComponent<Station>();
 		Assert.True(wood.IsWorking);
@@ -201,7 +190,7 @@ public class MonsterTests : Play
 	[Fact]
 	public void ProtectedSoulDoesNoHarmBesideItsTarget()
 	{
-		Level(16);
+		PlayLevel(1, 16);
 		Run("wait 1", "drag Soul_Thief(Clone) -340,-190", "wait 3");
 		Assert.Equal(Soul.eSoulMode.SM_Normal, SoulOf("Soul_Thief(Clone)").Mode);
 		Assert.Equal(60f, Game.ResourceCoal.Capacity);

@@ -40,6 +40,24 @@ public abstract class Play : IDisposable
 
 	protected static string Text(string name) { return Find(name).GetComponent<TextMesh>().text; }
 
+	// the text of a Button's or a TextDecor's first layer
+	protected static string Label(string name) { return Find(name).GetComponentsInChildren<TextMesh>()[0].text; }
+
+	protected static Vector3 At(string name) { return Find(name).transform.position; }
+
+	protected static Soul SoulOf(string name) { return Find(name).GetComponent<Soul>(); }
+
+	protected string LastScene() { return Output.Last(l => l.StartsWith("scene: ")); }
+
+	// a level chosen as ButtonLevel does, its first souls born
+	protected void PlayLevel(int set, int no)
+	{
+		Game.LevelSet = set;
+		Game.LevelNo = no;
+		Start("scGame");
+		Run("wait 0.1");
+	}
+
 	protected bool Printed(string line) { return Output.Contains(line); }
 
 	public void Dispose()

@@ -5,21 +5,10 @@ using Xunit;
 
 public class SpellTests : Play
 {
-	void Level(int no)
-	{
-		Game.LevelSet = 1;
-		Game.LevelNo = no;
-		Start("scGame");
-	}
-
-	static Soul SoulOf(string name) { return MonsterTests.SoulOf(name); }
-
-	static Vector3 At(string name) { return MonsterTests.At(name); }
-
 	[Fact]
 	public void SleepStopsAWalkingSoulFor12Seconds()
 	{
-		Level(18);
+		PlayLevel(1, 18);
 		Run("wait 3", "drag Spell_Sleep(Clone) Soul_Normal(Clone)");
 		Soul soul = SoulOf("Soul_Normal(Clone)");
 		Assert.Equal(Soul.eSoulMode.SM_Sleep, soul.Mode);
@@ -39,7 +28,7 @@ public class SpellTests : Play
 	[Fact]
 	public void ForkDoublesAStationSoulsSpeedAndBuBuBuTriplesKettleWork()
 	{
-		Level(18);
+		PlayLevel(1, 18);
 		Run("wait 3", "drag Soul_Fat(Clone) Station_Wheel(Clone)", "drag Spell_Fork(Clone) Soul_Fat(Clone)");
 		Soul fat = SoulOf("Soul_Fat(Clone)");
 		Assert.Equal(Soul.eSoulMode.SM_InWheel, fat.Mode);
@@ -68,7 +57,7 @@ public class SpellTests : Play
 	[Fact]
 	public void HeavenLightEndsASoulsHarmAndBigCryProtectsEverySoul()
 	{
-		Level(14);
+		PlayLevel(1, 14);
 		AddSpell("Spell_HeavenLight", 200);
 		AddSpell("Spell_BigCry", 80);
 		Run("wait 6", "drag Soul_Urinate(Clone) -75,-240");
@@ -87,7 +76,7 @@ public class SpellTests : Play
 	[Fact]
 	public void LanternKeepsHarmOffAStationAndCallDevilBringsItsDevilBack()
 	{
-		Level(15);
+		PlayLevel(1, 15);
 		Run("wait 6", "drag Soul_Hypnotize(Clone) -340,-190", "wait 4.5");
 		Station coal = Find("Station_Coal(Clone)").GetComponent<Station>();
 		Assert.Null(coal.DevilSmall);
@@ -104,10 +93,10 @@ public class SpellTests : Play
 	[Fact]
 	public void MaxFireFillsAKettlesFireClearWaterItsWaterAndResourceMaxAStore()
 	{
-		Level(19);
+		PlayLevel(1, 19);
 		Run("wait 1", "drag Spell_MaxFire(Clone) Station_Kettle1(Clone)");
 		Assert.InRange(Find("Station_Kettle1(Clone)").GetComponent<Kettle>().FireState, 99.0, 100.0);
-		Level(20);
+		PlayLevel(1, 20);
 		Run("wait 1", "drag Spell_ClearWater(Clone) Station_Kettle2(Clone)", "drag Spell_ResourceMax(Clone) Resource_Wood(Clone)");
 		Assert.Equal(6, Find("Station_Kettle2(Clone)").GetComponent<Kettle>().WaterState);
 		Assert.Equal(100f, Game.ResourceWood.Capacity);
@@ -118,7 +107,7 @@ public class SpellTests : Play
 	[Fact]
 	public void FireLaidInASpidersWayBurnsItAndBurnsOut()
 	{
-		Level(6);
+		PlayLevel(1, 6);
 		Run("wait 3", "drag Spell_Fire(Clone) -150,170");
 		GameObject fire = Find("Spell_Fire_Fire(Clone)");
 		Assert.Equal("Spell_Fire_Fire", fire.tag);
@@ -135,7 +124,7 @@ public class SpellTests : Play
 	[Fact]
 	public void LevelWithItsSoulsGoneIsNotLostWhileASpellIsLeft()
 	{
-		Level(6);
+		PlayLevel(1, 6);
 		Run("wait 51");
 		Assert.Equal(0, Game.SoulsToBorn);
 		Assert.Equal(0, Kettle.TotalWorkingKettles);
@@ -147,7 +136,7 @@ public class SpellTests : Play
 	[Fact]
 	public void DropOnEmptyGroundCostsNothingAndPlaysTheCollideSound()
 	{
-		Level(19);
+		PlayLevel(1, 19);
 		Run("wait 1");
 		int n = Output.Count;
 		Run("drag Spell_HeavenLight(Clone) 300,100");
@@ -159,7 +148,7 @@ public class SpellTests : Play
 	[Fact]
 	public void IconWithNoneLeftDoesNothing()
 	{
-		Level(18);
+		PlayLevel(1, 18);
 		Run("wait 5", "drag Spell_Sleep(Clone) Soul_Fat(Clone)", "drag Spell_Sleep(Clone) Soul_Normal(Clone)");
 		Assert.Equal(0.3f, Find("Spell_Sleep(Clone)").GetComponent<SpriteRenderer>().color.a);
 		int n = Output.Count;

@@ -8,8 +8,6 @@ public class StoreTests : Play
 {
 	const string Good = "no_ads";
 
-	static string Decor(string name) { return Find(name).GetComponentsInChildren<TextMesh>()[0].text; }
-
 	void OpenStore()
 	{
 		Start();
@@ -26,8 +24,8 @@ public class StoreTests : Play
 		OpenStore();
 		Assert.Equal(new[] { Good }, NoADSLocalStoreInfo.VirtualGoods.Select(g => g.ItemId));
 		Assert.Equal(0, NoADSLocalStoreInfo.GoodsBalances[Good]);
-		Assert.Equal("Want to enjoy the game with NO ADS?", Decor("txtWantToEnjoy"));
-		Assert.Equal("Go ahead and turn them off forever!", Decor("txtGoAhead"));
+		Assert.Equal("Want to enjoy the game with NO ADS?", Label("txtWantToEnjoy"));
+		Assert.Equal("Go ahead and turn them off forever!", Label("txtGoAhead"));
 		Assert.InRange(Find("btnDisableADS").transform.position.y, -200f, 0f);
 		Run("tap btnBack", "wait 1");
 		StoreEvents.OnIabServiceStopped -= stop;
@@ -55,7 +53,7 @@ public class StoreTests : Play
 		StoreInventory.GiveItem(Good, 1);
 		Run("wait 1");
 		Assert.True(Config.Cfg.No_ADS && Printed("log: onItemPurchased"));
-		Assert.Equal("Advertising is turned off", Decor("txtWantToEnjoy"));
+		Assert.Equal("Advertising is turned off", Label("txtWantToEnjoy"));
 		Assert.Equal(-1000f, Find("btnDisableADS").transform.position.y);
 		Config.Cfg = new Config();
 		int n = Output.Count;
