@@ -50,7 +50,7 @@ public class MenuTests : Play
 		Assert.True(Camera.main.audio.mute);
 		Run("tap btnSettings", "wait 1", "tap btnSettings", "wait 1");
 		Assert.Equal(-250f, At("btnReset").y);
-		Run("tap btnSettings", "wait 1", "tap btnNoADS");
+		Run("tap -300,-250", "wait 1", "tap btnNoADS");
 		Assert.Equal("scene: scNoAdvertisement", LastScene());
 	}
 
@@ -80,7 +80,7 @@ public class MenuTests : Play
 		Assert.Contains("url: https://twitter.com/Example_Studio", Output);
 		Run("tap btnWorld", "wait 1");
 		Assert.Equal(-250f, At("btnLeaderBoard").y);
-		Run("tap btnWorld", "wait 1", "tap btnLeaderBoard");
+		Run("tap 300,-250", "wait 1", "tap btnLeaderBoard");
 		Assert.Equal("scene: scLeaderBoard", LastScene());
 		Assert.Equal(new[] { -1, -1 }, new[] { Game.LevelSet, Game.LevelNo });
 	}

@@ -22,19 +22,19 @@ static partial class Scenes
 		Build.Btn("btnUnlock2", 0f, 350f);
 		Build.Text("Text", 0f, 0f, parent: Build.Btn("btnUnlock3", 300f, 350f).gameObject);
 
-		// Settings' buttons slide up from y -250 above btnSettings, World's likewise above btnWorld
-		Build.Btn("btnSettings", -300f, -340f, text: "Settings");
+		// Settings' buttons are put away at y -250 under btnSettings, which comes after them to be topmost there; World's likewise
 		Button sound = Build.Btn("btnSound", -300f, -250f, text: "Sound");
 		SetSprites(sound, "btnSound_On", "btnSound_Off");
 		Button music = Build.Btn("btnMusic", -300f, -250f, text: "Music");
 		SetSprites(music, "btnMusic_On", "btnMusic_Off");
 		Build.Btn("btnNoADS", -300f, -250f, text: "No ADS");
 		Build.Btn("btnReset", -300f, -250f, text: "Reset");
+		Build.Btn("btnSettings", -300f, -250f, text: "Settings");
 
-		Build.Btn("btnWorld", 300f, -340f, text: "World");
 		Build.Btn("btnFacebook", 300f, -250f, text: "Facebook");
 		Build.Btn("btnTwiter", 300f, -250f, text: "Twitter");
 		Build.Btn("btnLeaderBoard", 300f, -250f, text: "Leaderboard");
+		Build.Btn("btnWorld", 300f, -250f, text: "World");
 
 		// slides down to (0, 0): Yes and No then sit at y -200, clear of the opened panels
 		GameObject ask = Build.Obj("ResetAsk", 0f, 900f);
