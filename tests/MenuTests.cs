@@ -80,7 +80,9 @@ public class MenuTests : Play
 		Assert.Contains("url: https://twitter.com/Example_Studio", Output);
 		Run("tap btnWorld", "wait 1");
 		Assert.Equal(-250f, At("btnLeaderBoard").y);
-		Run("tap 300,-250", "wait 1", "tap btnLeaderBoard");
+		Run("tap 300,-250", "wait 1");
+		Assert.Equal(120f, At("btnLeaderBoard").y);
+		Run("tap btnLeaderBoard");
 		Assert.Equal("scene: scLeaderBoard", LastScene());
 		Assert.Equal(new[] { -1, -1 }, new[] { Game.LevelSet, Game.LevelNo });
 	}
