@@ -72,10 +72,10 @@ public class Button : MonoBehaviour
 	{
 	  if( Enable )
 		{
-    	if( _textMesh!=null )
+    	if( _textMesh!=null && _textMesh.Length >= 3 )
       {
-				// The pressed look indexes the first three child TextMesh entries, so the button
-				// needs at least three text children.
+				// The pressed look moves the first three child TextMesh entries; a button with
+				// fewer text children keeps its labels still.
 				_textMesh[0].renderer.material.color = new Color( 1.0f, 0.0f, 0.0f, 0.8f );
 				_textMesh[0].transform.localPosition = new Vector3( 2.0f, -2.0f, 0.0f );
 				_textMesh[1].transform.localPosition = new Vector3( 0.0f, 0.0f, 0.0f );
@@ -91,7 +91,7 @@ public class Button : MonoBehaviour
 	{
 		if( Enable )
     {
-    	if(_textMesh!=null)
+    	if(_textMesh!=null && _textMesh.Length >= 3)
 			{
 				_textMesh[0].renderer.material.color = new Color( 1.0f, 0.0f, 0.0f, 1.0f );
 				_textMesh[0].transform.localPosition = new Vector3( 0.0f, 0.0f, 0.0f );

@@ -103,8 +103,8 @@ public class ButtonLevel : MonoBehaviour
 			// The chosen level is stored in Game before the scene loads, so the next scene can
 			// read it.
 			Game.LevelNo = Level;
-	      	// Unlike Button, only null is checked, so an empty Scene still reaches LoadLevel.
-	      	if( Scene != null )
+	      	// As in Button, an empty Scene loads nothing.
+	      	if( !String.IsNullOrEmpty( Scene ) )
 	       		Application.LoadLevel( Scene );
 	    }
 	}

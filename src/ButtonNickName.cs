@@ -13,8 +13,7 @@ public class ButtonNickName : MonoBehaviour
 	private Boolean _updateText;
 	
     /// <summary>
-    /// Same text handling as Button, but _textMesh is never filled in Start, so Update only works
-    /// if it is set elsewhere.
+    /// Same text handling as Button: a Text set is pushed to every child TextMesh in Update.
     /// </summary>
     [SerializeField]
 		private String _text;
@@ -40,6 +39,7 @@ public class ButtonNickName : MonoBehaviour
   void Start ()
 	{
      	_r = GetComponent<SpriteRenderer>();
+    	_textMesh = GetComponentsInChildren<TextMesh>( );
   }
 	
 	// Update is called once per frame

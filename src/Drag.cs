@@ -67,6 +67,7 @@ public class Drag : MonoBehaviour
 			offset = gameObject.transform.position - Camera.main.ScreenToWorldPoint( 
 			new Vector3( Input.mousePosition.x, Input.mousePosition.y, screenPoint.z ) );
 			startScreenPoint = new Vector3( Input.mousePosition.x, Input.mousePosition.y, screenPoint.z );
+			lastMousePosition = Input.mousePosition;
 			
 			_state = eState.ROLLING;
 			_fDeltaTime = 0.0f;
@@ -99,8 +100,8 @@ public class Drag : MonoBehaviour
 
 		if( dragging )
 		{
-			// lastMousePosition holds the value from the last dragging frame, so the first frame
-			// of a new drag measures from the previous drag's end.
+			// lastMousePosition is set at the press, so the first frame of a drag measures from
+			// there.
 			mouseDelta = Input.mousePosition - lastMousePosition;
 			lastMousePosition = Input.mousePosition;
 			
@@ -146,10 +147,11 @@ public class Drag : MonoBehaviour
 	        	float smooth = Time.deltaTime * 5.0f;
 				transform.position = Vector3.Lerp ( transform.position, endPosition, smooth );
 				
-				// Exact float equality ends the snap, so STOP is reached only once Lerp lands on
-				// the target value.
-				if( transform.position.y == endPosition.y )
+				// Lerp may never land exactly on the target, so within half a unit of it the
+				// carousel is put on it.
+				if( Mathf.Abs( transform.position.y - endPosition.y ) < 0.5f )
 				{
+					transform.position = endPosition;
 					// Set state to stop.
 					_state = eState.STOP;
 				}

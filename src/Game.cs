@@ -81,7 +81,8 @@ public class Game : MonoBehaviour
 	private MonsterTrader _activeMonsterTrader = null;
 	void Start()
 	{
-		Advertisement advs = GameObject.Find("Advertisement").GetComponent<Advertisement>();
+		GameObject goADS = GameObject.Find("Advertisement");
+		Advertisement advs = goADS != null ? goADS.GetComponent<Advertisement>() : null;
 		if(advs != null)
 			StartCoroutine(advs.HideBigBannerAndShowSmallEverySecond());
 
@@ -270,7 +271,6 @@ public class Game : MonoBehaviour
 						}
 						break;
 					}
-					_activeSoul.OnEndTouch(endTouchedObject);
 				}
 				
 				_activeSoul.OnEndTouch(endTouchedObject);

@@ -282,18 +282,17 @@ public class Kettle : Station
 	}
 	
 	/// <summary>
-	/// Sets the water level through WaterState, so the counters are left as they were, even if the
-	/// kettle was empty.
+	/// Fills the water up through IncreaseWaterState, so an empty kettle is counted again.
 	/// </summary>
 	public void ClearWater()
 	{
 		if (Type == Globals.eActorTypes.A_STATION_FIRST)
 		{
-			WaterState = 3;
+			IncreaseWaterState(KETTLE_WATER_LIVE_1);
 		}
 		else
 		{
-			WaterState = 6;
+			IncreaseWaterState(KETTLE_WATER_LIVE_2);
 		}
 		
 		SetColor();

@@ -51,9 +51,9 @@ public class LeaderBoard : MonoBehaviour
 }
 	
 	/// <summary>
-	/// Unity calls OnDestroy, not Destroy, so this unsubscribe only runs if something calls it.
+	/// Removes the button handler added in Start.
 	/// </summary>
-	void Destroy()
+	void OnDestroy()
 	{
 		_buttonBack.MouseUpAsButtonEvent -= BtnBack_OnMouseUpAsButton;
 	}
@@ -108,6 +108,7 @@ public class LeaderBoard : MonoBehaviour
 			screenPoint = Camera.main.WorldToScreenPoint( gameObject.transform.position );
 			offset = gameObject.transform.position - Camera.main.ScreenToWorldPoint( 
 			new Vector3( Input.mousePosition.x, Input.mousePosition.y, screenPoint.z ) );
+			lastMousePosition = Input.mousePosition;
 		}
 
 		if( Input.GetMouseButton( 0 ) && dragging )

@@ -60,7 +60,8 @@ public class LevelEnd : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        Advertisement ad = GameObject.Find("Advertisement").GetComponent<Advertisement>();
+        GameObject goADS = GameObject.Find("Advertisement");
+        Advertisement ad = goADS != null ? goADS.GetComponent<Advertisement>() : null;
         if (ad != null)
         {
             ad.ShowBigBanner();
@@ -261,7 +262,7 @@ public class LevelEnd : MonoBehaviour
     /// <summary>
     /// Removes the button handlers added in Start.
     /// </summary>
-    void Destroy()
+    void OnDestroy()
     {
         _btnNext.MouseUpAsButtonEvent -= new Button.EventHandler_MouseUpAsButton(BtnNext_OnMouseUpAsButton);
         _btnReplay.MouseUpAsButtonEvent -= new Button.EventHandler_MouseUpAsButton(BtnReplay_OnMouseUpAsButton);
@@ -275,7 +276,8 @@ public class LevelEnd : MonoBehaviour
 
     private void BtnNext_OnMouseUpAsButton()
     {
-        Advertisement ad = GameObject.Find("Advertisement").GetComponent<Advertisement>();
+        GameObject goADS = GameObject.Find("Advertisement");
+        Advertisement ad = goADS != null ? goADS.GetComponent<Advertisement>() : null;
         if (ad != null)
             ad.HideBigBanner();
 
@@ -316,7 +318,8 @@ public class LevelEnd : MonoBehaviour
 
     private void BtnMenu_OnMouseUpAsButton()
     {
-        Advertisement ad = GameObject.Find("Advertisement").GetComponent<Advertisement>();
+        GameObject goADS = GameObject.Find("Advertisement");
+        Advertisement ad = goADS != null ? goADS.GetComponent<Advertisement>() : null;
         if (ad != null)
             ad.HideBigBanner();
 
@@ -326,7 +329,8 @@ public class LevelEnd : MonoBehaviour
 
     private void BtnReplay_OnMouseUpAsButton()
     {
-        Advertisement ad = GameObject.Find("Advertisement").GetComponent<Advertisement>();
+        GameObject goADS = GameObject.Find("Advertisement");
+        Advertisement ad = goADS != null ? goADS.GetComponent<Advertisement>() : null;
         if (ad != null)
             ad.HideBigBanner();
 

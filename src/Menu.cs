@@ -36,7 +36,8 @@ public class Menu : MonoBehaviour
 		Config.ReadCfg ();
 
 		//	pokazanie reklamy
-		adv = GameObject.Find ("Advertisement").GetComponent<Advertisement>();
+		GameObject goADS = GameObject.Find ("Advertisement");
+		adv = goADS != null ? goADS.GetComponent<Advertisement>() : null;
 		if (adv != null)
 			adv.ShowBigBanner ();
 
@@ -82,7 +83,7 @@ public class Menu : MonoBehaviour
 			.Loops(-1, LoopType.Yoyo));
 	}
 	
-	void Destroy()
+	void OnDestroy()
 	{
 		_btnUnlock1.MouseUpAsButtonEvent -= this.BtnUnlock1_OnMouseUpAsButton;
 		_btnUnlock2.MouseUpAsButtonEvent -= this.BtnUnlock2_OnMouseUpAsButton;
@@ -114,7 +115,8 @@ public class Menu : MonoBehaviour
 	
 	void BtnPlay_OnMouseUpAsButton()
 	{
-		Advertisement adv = GameObject.Find ("Advertisement").GetComponent<Advertisement>();
+		GameObject goADS = GameObject.Find ("Advertisement");
+		Advertisement adv = goADS != null ? goADS.GetComponent<Advertisement>() : null;
 		if (adv != null)
 		{
 			// The big banner is hidden before the level set menu loads.

@@ -64,10 +64,13 @@ public class MenuPause : MonoBehaviour
 		_fY = HidePositionY;
 	}
 	
-	void Destroy()
+	void OnDestroy()
 	{
 		_btnPause.MouseUpAsButtonEvent -= this.BtnPause_OnMouseUpAsButton;
+		_btnReplay.MouseUpAsButtonEvent -= this.BtnReplay_OnMouseUpAsButton;
 		_btnContinue.MouseUpAsButtonEvent -= this.BtnContinue_OnMouseUpAsButton;
+		_btnLevels.MouseUpAsButtonEvent -= this.BtnLevels_OnMouseUpAsButton;
+		_btnMainMenu.MouseUpAsButtonEvent -= this.BtnMainMenu_OnMouseUpAsButton;
 	}
 	
 	void Update ()

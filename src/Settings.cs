@@ -101,12 +101,15 @@ public class Settings : MonoBehaviour
         _btnMusic.Refresh();
     }
 
-    void Destroy()
+    void OnDestroy()
     {
         _btnSettings.MouseUpAsButtonEvent -= BtnSetting_OnMouseUpAsButton;
         _btnSound.MouseUpAsButtonEvent -= BtnSound_OnMouseUpAsButton;
         _btnMusic.MouseUpAsButtonEvent -= BtnMusic_OnMouseUpAsButton;
         _btnReset.MouseUpAsButtonEvent -= BtnReset_OnMouseUpAsButton;
+        _btnNoADS.MouseUpAsButtonEvent -= BtnNoADS_OnMouseUpAsButton;
+        _btnResetYes.MouseUpAsButtonEvent -= BtnResetYes_OnMouseUpAsButton;
+        _btnResetNo.MouseUpAsButtonEvent -= BtnResetNo_OnMouseUpAsButton;
     }
 
     void BtnSetting_OnMouseUpAsButton()
@@ -185,10 +188,18 @@ public class Settings : MonoBehaviour
 
     void BtnResetYes_OnMouseUpAsButton()
     {
+        // Swapping back the sprites of the settings that are off lets InitButtons start again from
+        // the scene's look.
+        InitButtons();
         Config.ResetCfg();
         Config.SaveCfg();
         Config.ReadCfg();
         InitButtons();
+        Camera.main.audio.mute = !Config.Cfg.MusicOn;
+        if (Config.Cfg.MusicOn && !Camera.main.audio.isPlaying)
+        {
+            Camera.main.audio.Play();
+        }
         _btnMusic.Enable = true;
         _btnSound.Enable = true;
         _btnReset.Enable = true;
@@ -214,7 +225,8 @@ public class Settings : MonoBehaviour
 
     void BtnNoADS_OnMouseUpAsButton()
     {
-        Advertisement objADS = GameObject.Find("Advertisement").GetComponent<Advertisement>();
+        GameObject goADS = GameObject.Find("Advertisement");
+        Advertisement objADS = goADS != null ? goADS.GetComponent<Advertisement>() : null;
         if (objADS != null)
         {
             objADS.HideBigBanner();

@@ -201,10 +201,6 @@ public class Spell : Actor
 			{
 				return false;
 			}
-			if (kettle.WaterState == 0)
-			{
-				kettle.IncreaseWaterState(1);
-			}
 			kettle.ClearWater();
 			return true;
 

@@ -48,7 +48,7 @@ public class World : MonoBehaviour
 
     }
 
-    void Destroy()
+    void OnDestroy()
     {
         _btnWorld.MouseUpAsButtonEvent -= BtnWorld_OnMouseUpAsButton;
         _btnTwiter.MouseUpAsButtonEvent -= BtnTwiter_OnMouseUpAsButton;
@@ -92,7 +92,8 @@ public class World : MonoBehaviour
     void BtnLeaderBoard_OnMouseUpAsButton()
     {
         // The big banner is hidden before the leaderboard scene loads.
-        Advertisement objADS = GameObject.Find("Advertisement").GetComponent<Advertisement>();
+        GameObject goADS = GameObject.Find("Advertisement");
+        Advertisement objADS = goADS != null ? goADS.GetComponent<Advertisement>() : null;
         if (objADS != null)
         {
             objADS.HideBigBanner();

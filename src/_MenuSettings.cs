@@ -155,7 +155,7 @@ public class _MenuSettings : MonoBehaviour
     /// <summary>
     /// Unhooks every handler added in Start.
     /// </summary>
-    private void Destroy()
+    private void OnDestroy()
     {
         _btnDifficulty.MouseUpAsButtonEvent -= BtnDifficulty_OnMouseUpAsButton;
         _btnSound.MouseUpAsButtonEvent      -= BtnSound_OnMouseUpAsButton;

@@ -137,6 +137,9 @@ public class LeaderBoardTests : Play, IClassFixture<GameServer>
 		float top = At("LBPlayerItem(Clone)").y;
 		Run("drag 0,0 0,100", "wait 1");
 		Assert.InRange(At("LBPlayerItem(Clone)").y - top, 100f, 400f);
+		float scrolled = At("LBPlayerItem(Clone)").y;
+		Run("tap 0,-300", "wait 1");
+		Assert.Equal(scrolled, At("LBPlayerItem(Clone)").y);
 		Run("tap btnBack");
 		Assert.Equal("scene: scLevelEnd", LastScene());
 		Start();

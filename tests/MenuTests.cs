@@ -65,7 +65,9 @@ public class MenuTests : Play
 		Run("tap btnResetNo", "wait 1");
 		Assert.Equal(900f, At("ResetAsk").y);
 		Assert.Equal(100, Config.Cfg.Results[0, 0]);
-		Run("tap btnSettings", "wait 1", "tap btnReset", "wait 0.5", "tap btnResetYes", "wait 1");
+		Run("tap btnSettings", "wait 1", "tap btnSound", "tap btnMusic", "tap btnReset", "wait 0.5", "tap btnResetYes", "wait 1");
+		Assert.Equal(new[] { "btnSound_On", "btnMusic_On" }, new[] { "btnSound", "btnMusic" }.Select(n => Find(n).GetComponent<SpriteRenderer>().sprite.name));
+		Assert.False(Camera.main.audio.mute);
 		Start();
 		Assert.Equal(-1, Config.Cfg.Results[0, 0]);
 	}
@@ -82,6 +84,7 @@ public class MenuTests : Play
 		Assert.Equal(-250f, At("btnLeaderBoard").y);
 		Run("tap 300,-250", "wait 1");
 		Assert.Equal(120f, At("btnLeaderBoard").y);
+		GameObject.Destroy(Find("Advertisement"));
 		Run("tap btnLeaderBoard");
 		Assert.Equal("scene: scLeaderBoard", LastScene());
 		Assert.Equal(new[] { -1, -1 }, new[] { Game.LevelSet, Game.LevelNo });
@@ -95,9 +98,11 @@ public class MenuTests : Play
 		Start();
 		Run("tap btnPlay", "wait 3", "drag 0,0 0,120", "wait 3", "drag 0,0 0,120", "wait 3");
 		Assert.Equal("scene: scMenuSetSelect", LastScene());
-		Assert.Equal(0f, At("Set3").y, 1);
+		Assert.Equal(0f, At("Set3").y);
 		Assert.Equal(new[] { false, false, true }, new[] { "Set1/Lock", "Set2/Lock", "Set3/Lock" }.Select(Lock));
-		Run("tap Set3", "wait 3", "tap Set2");
+		Run("tap Set3", "wait 3");
+		Assert.Equal(0f, At("Set3").y);
+		Run("tap Set2");
 		Assert.Equal("scene: scMenuLevelSelect", LastScene());
 		Assert.Equal(2, Game.LevelSet);
 	}
@@ -150,6 +155,21 @@ public class MenuTests : Play
 		Run("tap ButtonLevel(Clone)");
 		Assert.Equal("scene: scGame", LastScene());
 		Assert.Equal(1, Game.LevelNo);
+	}
+
+	[Fact]
+	public void NicknameButtonShowsTheTextItIsGiven()
+	{
+		Start();
+		GameObject button = new GameObject("btnNickName");
+		button.AddComponent<SpriteRenderer>();
+		ButtonNickName nick = button.AddComponent<ButtonNickName>();
+		TextMesh text = new GameObject("Text").AddComponent<TextMesh>();
+		text.transform.parent = button.transform;
+		Run("wait 0.1");
+		nick.Text = "Ann";
+		Run("wait 0.1");
+		Assert.Equal("Ann", text.text);
 	}
 
 	[Fact]
