@@ -294,8 +294,6 @@ public class Kettle : Station
 		{
 			IncreaseWaterState(KETTLE_WATER_LIVE_2);
 		}
-		
-		SetColor();
 	}
 	
 	

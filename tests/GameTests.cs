@@ -12,7 +12,7 @@ public class GameTests : Play
 
 	static Kettle Kettle(string name) { return Find(name).GetComponent<Kettle>(); }
 
-	static XmlNode Node(string xml)
+	internal static XmlNode Node(string xml)
 	{
 		XmlDocument doc = new XmlDocument();
 		doc.LoadXml(xml);

@@ -103,12 +103,7 @@ public class SpellTests : Play
 		Assert.Equal(20f, Game.ResourceWater.Capacity);
 		Assert.Equal(0, Spell.TotalGGSpells);
 		PlayLevel(1, 20);
-		XmlElement node = new XmlDocument().CreateElement("ActorKettle");
-		node.SetAttribute("Style", "Kettle1");
-		node.SetAttribute("X", "-300");
-		node.SetAttribute("Y", "-200");
-		node.SetAttribute("WaterState", "0");
-		Kettle.Create(node);
+		Kettle.Create(GameTests.Node("<ActorKettle Style=\"Kettle1\" X=\"-300\" Y=\"-200\" WaterState=\"0\"/>"));
 		Run("wait 1", "drag Spell_ClearWater(Clone) Station_Kettle1(Clone)");
 		Assert.Equal(3, Find("Station_Kettle1(Clone)").GetComponent<Kettle>().WaterState);
 		Assert.Equal(2, Kettle.TotalWorkingKettles);
