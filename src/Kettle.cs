@@ -79,8 +79,8 @@ public class Kettle : Station
 		{
 			sw = 1;
 		}
-		// A_STATION_FIRST equals A_Kettle, so the small kettle gets a flame scaled to 80%.
-		if (Type == Globals.eActorTypes.A_STATION_FIRST)
+		// The small kettle gets a flame scaled to 80%.
+		if (Type == Globals.eActorTypes.A_Kettle)
 		{
 			sw *= 0.8f;
 			st *= 0.8f;
@@ -112,7 +112,7 @@ public class Kettle : Station
 		k._fireState = 1 * Actor.GetParamInt(node, "FireState", KETTLE_FIRE_LIVE);
 		if (Actor.Style == "Kettle1")
 		{
-			k.Type = Globals.eActorTypes.A_STATION_FIRST;
+			k.Type = Globals.eActorTypes.A_Kettle;
 			k._waterState = Actor.GetParamInt(node, "WaterState", KETTLE_WATER_LIVE_1);
 		}
 		else
@@ -190,7 +190,7 @@ public class Kettle : Station
 		}
 
 		_waterState += value;
-		if (Type == Globals.eActorTypes.A_STATION_FIRST)
+		if (Type == Globals.eActorTypes.A_Kettle)
 		{
 			if (_waterState > KETTLE_WATER_LIVE_1)
 			{
@@ -241,7 +241,7 @@ public class Kettle : Station
 	{
 		// Small kettle holds up to 3 water and the big one up to 6; the colour shows how many uses
 		// are left in each.
-		if (Type == Globals.eActorTypes.A_STATION_FIRST)
+		if (Type == Globals.eActorTypes.A_Kettle)
 		{
 			if (_waterState == 2)
 			{
@@ -286,7 +286,7 @@ public class Kettle : Station
 	/// </summary>
 	public void ClearWater()
 	{
-		if (Type == Globals.eActorTypes.A_STATION_FIRST)
+		if (Type == Globals.eActorTypes.A_Kettle)
 		{
 			IncreaseWaterState(KETTLE_WATER_LIVE_1);
 		}

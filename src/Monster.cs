@@ -117,7 +117,7 @@ public class Monster : Actor
             case eMonsterMode.MM_Normal:
                 switch (Type)
                 {
-                    case Globals.eActorTypes.A_MONSTER_FIRST:
+                    case Globals.eActorTypes.A_Spider:
                         // Only sets a downward speed when none was set, so an earlier speed
                         // survives re-entering normal mode.
                         if (Speed.y == 0)

@@ -153,8 +153,8 @@ public class MonsterBug : Monster
                 if (_mode != eMonsterMode.MM_Demage_Active)
                 {
                     Kettle station = pPotionIcon.GetComponent<Kettle>();
-                    // Station type A_STATION_FIRST uses a 100 box; other kettles use 140.
-                    if (station.Type == Globals.eActorTypes.A_STATION_FIRST)
+                    // The small kettle uses a 100 box; other kettles use 140.
+                    if (station.Type == Globals.eActorTypes.A_Kettle)
                     {
                         if (!this.gameObject.IntersectBox2D(new Vector2(75, 62), pPotionIcon, new Vector2(100, 100)))
                             continue;

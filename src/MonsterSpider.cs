@@ -105,8 +105,8 @@ public class MonsterSpider : Monster
         {
             switch (Type)
             {
-                case Globals.eActorTypes.A_MONSTER_FIRST:
-                    // A_MONSTER_FIRST bounces at the top and bottom edges instead of wrapping.
+                case Globals.eActorTypes.A_Spider:
+                    // A spider bounces at the top and bottom edges instead of wrapping.
                     Speed *= -1;
                     break;
 
@@ -119,7 +119,7 @@ public class MonsterSpider : Monster
         {
             switch (Type)
             {
-                case Globals.eActorTypes.A_MONSTER_FIRST:
+                case Globals.eActorTypes.A_Spider:
                     Speed *= -1;
                     break;
 
@@ -129,7 +129,7 @@ public class MonsterSpider : Monster
             }
         }
 
-        if (Type == Globals.eActorTypes.A_MONSTER_FIRST)
+        if (Type == Globals.eActorTypes.A_Spider)
         {
             // Thread runs from y 450 down to 35 above the spider, drawn at z -2.
             _line.SetPosition(0, new Vector3(gameObject.transform.position.x, 450.0f, -2.0f));

@@ -125,7 +125,7 @@ public class Resource : Actor
                     component.IncreaseWaterState(3);
                     this.DecreaseCapacity(10f);
                     break;
-                case Globals.eActorTypes.A_STORAGE_FIRST:
+                case Globals.eActorTypes.A_Storage_Coal:
                     // Coal is accepted only while the fire is already burning. Otherwise the unit
                     // is kept and the collide sound plays. Wood, below, is accepted even when the
                     // fire is out.

@@ -239,10 +239,10 @@ public class Soul : Actor
 				SetMode(eSoulMode.SM_Normal);
 			}
 			else
-			if ( Type != Globals.eActorTypes.A_SOUL_FIRST ) { 
+			if ( Type != Globals.eActorTypes.A_Normal ) { 
 				int modifier = _speedRemedyTime > 0.0f ? REMEDY_SPEED_WHEEL * SOUL_REMEDY_SPEED_MODIFIER : REMEDY_SPEED_WHEEL;
 				// At wheel rate 3, a full 20 of _live lasts about 6.7 s, or about 2.2 s with the
-				// remedy. The soul then becomes A_SOUL_FIRST and stays on the station.
+				// remedy. The soul then becomes A_Normal and stays on the station.
 				_live -= Time.deltaTime * modifier;
 				if (_live <= 0)
 				{
@@ -257,7 +257,7 @@ public class Soul : Actor
 				SetMode(eSoulMode.SM_Normal);
 			}
 			else
-			if ( Type != Globals.eActorTypes.A_SOUL_FIRST )
+			if ( Type != Globals.eActorTypes.A_Normal )
 			{
 				if (Game.ResourceWood != null)
 				{
@@ -287,9 +287,9 @@ public class Soul : Actor
 			// skips MoveSoul for this frame.
 			if ( CanSoulLeaveStation() )
 				return;
-			if ( Type != Globals.eActorTypes.A_SOUL_FIRST )
+			if ( Type != Globals.eActorTypes.A_Normal )
 			{
-				if ( Type != Globals.eActorTypes.A_SOUL_FIRST && Game.ResourceCoal != null)
+				if ( Type != Globals.eActorTypes.A_Normal && Game.ResourceCoal != null)
 				{
 					if (_highSpeedTime > 0)
 					{
@@ -316,9 +316,9 @@ public class Soul : Actor
 				SetMode(eSoulMode.SM_Normal);
 			}
 			else
-			if ( Type != Globals.eActorTypes.A_SOUL_FIRST )
+			if ( Type != Globals.eActorTypes.A_Normal )
 			{
-				if ( Type != Globals.eActorTypes.A_SOUL_FIRST && Game.ResourceWater != null)
+				if ( Type != Globals.eActorTypes.A_Normal && Game.ResourceWater != null)
 				{
 					float harvestSpeed;
 					// An A_Pump always harvests at the low rate. Any other pump uses PUMP1 or
@@ -494,7 +494,7 @@ public class Soul : Actor
 		case eSoulMode.SM_Normal:
 			collider2D.enabled = true;
 			ClearStation();
-			if (Type == Globals.eActorTypes.A_Fat || Type == Globals.eActorTypes.A_SOUL_FIRST)
+			if (Type == Globals.eActorTypes.A_Fat || Type == Globals.eActorTypes.A_Normal)
 			{
 				Speed = new Vector3(Random.Range(10, 45), Random.Range(-20, -40), 0f);
 			}
@@ -800,7 +800,7 @@ public class Soul : Actor
 	bool PutToKettle (Kettle kettle)
 			{
 				// stay only simple soul
-		if ( Type != Globals.eActorTypes.A_SOUL_FIRST )
+		if ( Type != Globals.eActorTypes.A_Normal )
 				  return PutToStationFailed();
 				
 		// A kettle with no water rejects the soul, and Update ejects a soul whose kettle runs dry.
@@ -812,7 +812,7 @@ public class Soul : Actor
 					
 				Game.Play(Game.game.SoundAddResourceToWater);	
 				
-				if ( kettle.Type == Globals.eActorTypes.A_STATION_FIRST )
+				if ( kettle.Type == Globals.eActorTypes.A_Kettle )
 				{
 					PositionOffset = new Vector3(0.0f, 70.0f, 0.0f);
 				}
@@ -1005,9 +1005,9 @@ public class Soul : Actor
 			}
 
 			_live = NORMAL_LIVE;
-			// After finishing its work, a soul of any type becomes A_SOUL_FIRST. Station branches
+			// After finishing its work, a soul of any type becomes A_Normal. Station branches
 			// in Update stop draining it, and it becomes eligible for kettles.
-			Type = Globals.eActorTypes.A_SOUL_FIRST;
+			Type = Globals.eActorTypes.A_Normal;
 			_anim.SetInteger("Type", (int)Type);
 			_anim.SetTrigger("TypeTrigger");
 			_anim.SetInteger("IdAnim", 0);

@@ -132,7 +132,7 @@ public class Spell : Actor
 		switch (Type)
 		{
 		case Globals.eActorTypes.A_Spell_Fork:
-			if (soul == null || soul.Type == Globals.eActorTypes.A_SOUL_FIRST ||
+			if (soul == null || soul.Type == Globals.eActorTypes.A_Normal ||
 			    (soul.Mode != Soul.eSoulMode.SM_InPump && soul.Mode != Soul.eSoulMode.SM_InWood &&
 			     soul.Mode != Soul.eSoulMode.SM_InCoal && soul.Mode != Soul.eSoulMode.SM_InWheel))
 			{
