@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Xml;
 using UnityEngine;
 
@@ -24,79 +23,75 @@ public class Resource : Actor
 
     private SpriteRenderer _renProgressLine;
 
-    private static Dictionary<string, int> dr;
-
     private void Start()
     {
         // This needs a child named after this object's tag plus "_Move", and a child named
         // "ProgressLine".
-        this._moveSprite = base.gameObject.FindChildByName(base.gameObject.tag + "_Move");
-        this._renMoveSprite = this._moveSprite.GetComponent<SpriteRenderer>();
-        this._renMoveSprite.enabled = false;
-        this._progressLine = base.gameObject.FindChildByName("ProgressLine");
-        this._renProgressLine = this._progressLine.GetComponent<SpriteRenderer>();
-        this.SetColor();
+        _moveSprite = gameObject.FindChildByName(gameObject.tag + "_Move");
+        _renMoveSprite = _moveSprite.GetComponent<SpriteRenderer>();
+        _renMoveSprite.enabled = false;
+        _progressLine = gameObject.FindChildByName("ProgressLine");
+        _renProgressLine = _progressLine.GetComponent<SpriteRenderer>();
+        SetColor();
     }
 
     private void Update()
     {
-        if (this._renMoveSprite.enabled)
+        if (_renMoveSprite.enabled)
         {
-            Vector3 mousePosition = Input.mousePosition;
-            Vector3 vector = Camera.main.ScreenToWorldPoint(mousePosition);
+            Vector3 pos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
             // The z value is reset so the dragged sprite stays on the 2D plane instead of at the
             // camera depth.
-            vector.z = 0f;
-            this._moveSprite.transform.position = vector;
+            pos.z = 0f;
+            _moveSprite.transform.position = pos;
         }
         // The bar is 6 units wide at 100 capacity. For example, a capacity of 50 gives an x scale
         // of 3.
-        float x = 6f * (this.Capacity / 100f);
-        this._progressLine.transform.localScale = new Vector3(x, 1f, 1f);
+        float x = 6f * (Capacity / RESOURCE_MAX_CAPACITY);
+        _progressLine.transform.localScale = new Vector3(x, 1f, 1f);
     }
 
     public static void Create(XmlNode node)
     {
         Actor.ParseXML(node);
-        GameObject gameObject = (GameObject)Object.Instantiate(Resources.Load(Actor.Style));
-        Resource component = gameObject.GetComponent<Resource>();
-        string style = Actor.Style;
+        GameObject go = (GameObject)Instantiate(Resources.Load(Actor.Style));
+        Resource resource = go.GetComponent<Resource>();
         // Only these three styles are registered with Game.
-        switch (style)
+        switch (Actor.Style)
         {
         case "Resource_Water":
-            Game.ResourceWater = component;
+            Game.ResourceWater = resource;
             break;
         case "Resource_Wood":
-            Game.ResourceWood = component;
+            Game.ResourceWood = resource;
             break;
         case "Resource_Coal":
-            Game.ResourceCoal = component;
+            Game.ResourceCoal = resource;
             break;
         }
         // A missing AktCapacity starts the stock full.
-        component.Capacity = (float)Actor.GetParamInt(node, "AktCapacity", 100);
+        resource.Capacity = Actor.GetParamInt(node, "AktCapacity", RESOURCE_MAX_CAPACITY);
     }
 
     public void OnBeginTouch()
     {
         // Below 10 units a drag cannot start, because every use costs 10.
-        if (this.Capacity < 10f)
+        if (Capacity < RESOURCE_ADDED_CAPACITY)
         {
             Game.Play(Game.game.SoundCollide);
         }
         else
         {
-            this._renMoveSprite.enabled = true;
+            _renMoveSprite.enabled = true;
         }
     }
 
     public void OnEndTouch(GameObject go)
     {
-        this._renMoveSprite.enabled = false;
+        _renMoveSprite.enabled = false;
         // A drop counts only on a Kettle or a Monster_Trader, and only with at least 10 units
         // left. Any other drop just clicks and consumes nothing.
-        if (go == null || ((go.tag != "Kettle" && go.tag != "Monster_Trader") || this.Capacity < 10f))
+        if (go == null || ((go.tag != "Kettle" && go.tag != "Monster_Trader") || Capacity < RESOURCE_ADDED_CAPACITY))
         {
             Game.Play(Game.game.SoundClick);
         }
@@ -106,34 +101,34 @@ public class Resource : Actor
             {
                 // Selling always costs 10 units and pays 10 coins, and it only happens while the
                 // trader's renderer is visible.
-                this.DecreaseCapacity(10f);
-                Game.Coin += 10;
-                GameObject gameObject = (GameObject)Object.Instantiate(Resources.Load("FlyingCoins"));
-                gameObject.transform.position = go.transform.position;
-                gameObject.GetComponent<FlyingCoins>().TargetPos = new Vector3(560f, 394f, 0f);
+                DecreaseCapacity(MonsterTrader.TRADER_SALE_QUANTITY);
+                Game.Coin += MonsterTrader.TRADER_BUY_PRICE;
+                GameObject coins = (GameObject)Instantiate(Resources.Load("FlyingCoins"));
+                coins.transform.position = go.transform.position;
+                coins.GetComponent<FlyingCoins>().TargetPos = new Vector3(560f, 394f, 0f);
                 Game.Play(Game.game.SoundCoins);
             }
         }
         else
         {
             // Any object tagged Kettle must carry a Kettle component.
-            Kettle component = go.GetComponent<Kettle>();
-            switch (this.Type)
+            Kettle kettle = go.GetComponent<Kettle>();
+            switch (Type)
             {
                 case Globals.eActorTypes.A_Storage_Water:
                     Game.Play(Game.game.SoundAddResourceToWater);
-                    component.IncreaseWaterState(3);
-                    this.DecreaseCapacity(10f);
+                    kettle.IncreaseWaterState(RESOURCE_WATER_ADD);
+                    DecreaseCapacity(RESOURCE_ADDED_CAPACITY);
                     break;
                 case Globals.eActorTypes.A_Storage_Coal:
                     // Coal is accepted only while the fire is already burning. Otherwise the unit
                     // is kept and the collide sound plays. Wood, below, is accepted even when the
                     // fire is out.
-                    if (component.FireState > 0.0)
+                    if (kettle.FireState > 0.0)
                     {
                         Game.Play(Game.game.SoundAddResourceToFire);
-                        component.IncreaseFireState(35);
-                        this.DecreaseCapacity(10f);
+                        kettle.IncreaseFireState(RESOURCE_COAL_ADD);
+                        DecreaseCapacity(RESOURCE_ADDED_CAPACITY);
                     }
                     else
                     {
@@ -142,8 +137,8 @@ public class Resource : Actor
                     break;
                 case Globals.eActorTypes.A_Storage_Wood:
                     Game.Play(Game.game.SoundAddResourceToFire);
-                    component.IncreaseFireState(20);
-                    this.DecreaseCapacity(10f);
+                    kettle.IncreaseFireState(RESOURCE_WOOD_ADD);
+                    DecreaseCapacity(RESOURCE_ADDED_CAPACITY);
                     break;
             }
         }
@@ -151,43 +146,43 @@ public class Resource : Actor
 
     public void IncreaseCapacity(float dt)
     {
-        this.Capacity += dt;
-        this.SetColor();
+        Capacity += dt;
+        SetColor();
         // The capacity is held at 100 or below, to match the bar's full width.
-        if (this.Capacity >= 100f)
+        if (Capacity >= RESOURCE_MAX_CAPACITY)
         {
-            this.Capacity = 100f;
+            Capacity = RESOURCE_MAX_CAPACITY;
         }
     }
 
     public float DecreaseCapacity(float dt)
     {
-        this.Capacity -= dt;
+        Capacity -= dt;
         // The colour is chosen before the clamp. The result is the same because the red threshold
         // of 10 lies inside the clamped range.
-        this.SetColor();
-        if (this.Capacity <= 0f)
+        SetColor();
+        if (Capacity <= 0f)
         {
-            this.Capacity = 0f;
+            Capacity = 0f;
         }
-        return this.Capacity;
+        return Capacity;
     }
 
     public void SetMaxCapacity()
     {
-        this.Capacity = 100f;
-        this.SetColor();
+        Capacity = RESOURCE_MAX_CAPACITY;
+        SetColor();
     }
 
     private void SetColor()
     {
-        if (this.Capacity < 10f)
+        if (Capacity < RESOURCE_ADDED_CAPACITY)
         {
-            this._renProgressLine.color = new Color(1f, 0f, 0f, 1f);
+            _renProgressLine.color = new Color(1f, 0f, 0f, 1f);
         }
         else
         {
-            this._renProgressLine.color = new Color(0.44f, 0.98f, 0.14f, 1f);
+            _renProgressLine.color = new Color(0.44f, 0.98f, 0.14f, 1f);
         }
     }
 }
