@@ -95,21 +95,21 @@ public class MonsterBug : Monster
         transform.position = Vector3.Lerp(pos, targetPos, Time.deltaTime);
 
         // Wraps around a 1280 by 852 field centred on the origin.
-        if (transform.position.x < -640f)
+        if (transform.position.x < Game.SCREEN_LEFT)
         {
-            transform.position = new Vector3(640f, transform.position.y, 0f);
+            transform.position = new Vector3(Game.SCREEN_RIGHT, transform.position.y, 0f);
         }
-        if (transform.position.x > 640f)
+        if (transform.position.x > Game.SCREEN_RIGHT)
         {
-            transform.position = new Vector3(-640f, transform.position.y, 0f);
+            transform.position = new Vector3(Game.SCREEN_LEFT, transform.position.y, 0f);
         }
-        if (transform.position.y > 426f)
+        if (transform.position.y > Game.SCREEN_TOP)
         {
-            transform.position = new Vector3(transform.position.x, -426f, 0f);
+            transform.position = new Vector3(transform.position.x, Game.SCREEN_BOTTOM, 0f);
         }
-        if (transform.position.y < -426f)
+        if (transform.position.y < Game.SCREEN_BOTTOM)
         {
-            transform.position = new Vector3(transform.position.x, 426f, 0f);
+            transform.position = new Vector3(transform.position.x, Game.SCREEN_TOP, 0f);
         }
     }
 
@@ -145,21 +145,21 @@ public class MonsterBug : Monster
 
     private void CheckCollision_Bug()
     {
-        GameObject[] galleryObjects = (GameObject[])GameObject.FindObjectsOfType(typeof(GameObject));
-        foreach (GameObject pPotionIcon in galleryObjects)
+        GameObject[] objects = (GameObject[])GameObject.FindObjectsOfType(typeof(GameObject));
+        foreach (GameObject go in objects)
         {
-            if (pPotionIcon.tag == "Kettle")
+            if (go.tag == "Kettle")
             {
                 if (_mode != eMonsterMode.MM_Demage_Active)
                 {
-                    Kettle station = pPotionIcon.GetComponent<Kettle>();
+                    Kettle station = go.GetComponent<Kettle>();
                     // The small kettle uses a 100 box; other kettles use 140.
                     if (station.Type == Globals.eActorTypes.A_Kettle)
                     {
-                        if (!this.gameObject.IntersectBox2D(new Vector2(75, 62), pPotionIcon, new Vector2(100, 100)))
+                        if (!this.gameObject.IntersectBox2D(new Vector2(75, 62), go, new Vector2(100, 100)))
                             continue;
                     }
-                    else if (!this.gameObject.IntersectBox2D(new Vector2(75, 62), pPotionIcon, new Vector2(140, 140)))
+                    else if (!this.gameObject.IntersectBox2D(new Vector2(75, 62), go, new Vector2(140, 140)))
                         continue;
                     // Latches onto the first kettle found that overlaps and stops scanning.
                     CurrentStation = station;

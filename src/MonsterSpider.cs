@@ -92,16 +92,16 @@ public class MonsterSpider : Monster
         Vector3 targetPos = this.Speed + pos;
 		this.transform.position = Vector3.Lerp (pos, targetPos, Time.deltaTime);
 
-        if (transform.position.x < -640f)
+        if (transform.position.x < Game.SCREEN_LEFT)
         {
-            transform.position = new Vector3(640f, transform.position.y, 0f);
+            transform.position = new Vector3(Game.SCREEN_RIGHT, transform.position.y, 0f);
         }
-        if (transform.position.x > 640f)
+        if (transform.position.x > Game.SCREEN_RIGHT)
         {
-            transform.position = new Vector3(-640f, transform.position.y, 0f);
+            transform.position = new Vector3(Game.SCREEN_LEFT, transform.position.y, 0f);
         }
 
-		if (this.transform.position.y > 426f) 
+		if (this.transform.position.y > Game.SCREEN_TOP) 
         {
             switch (Type)
             {
@@ -111,11 +111,11 @@ public class MonsterSpider : Monster
                     break;
 
                 case Globals.eActorTypes.A_Bug:
-                    transform.position = new Vector3(transform.position.x, -426f, 0f);
+                    transform.position = new Vector3(transform.position.x, Game.SCREEN_BOTTOM, 0f);
                     break;
             }
         }
-		if (this.transform.position.y < -426f) 
+		if (this.transform.position.y < Game.SCREEN_BOTTOM) 
         {
             switch (Type)
             {
@@ -124,7 +124,7 @@ public class MonsterSpider : Monster
                     break;
 
                 case Globals.eActorTypes.A_Bug:
-                    transform.position = new Vector3(transform.position.x, 426f, 0f);
+                    transform.position = new Vector3(transform.position.x, Game.SCREEN_TOP, 0f);
                     break;
             }
         }
@@ -139,17 +139,17 @@ public class MonsterSpider : Monster
 
     private void CheckCollision_Spider()
     {
-        GameObject[] galleryObjects = (GameObject[])GameObject.FindObjectsOfType(typeof(GameObject));
-        foreach (GameObject pPotionIcon in galleryObjects)
+        GameObject[] objects = (GameObject[])GameObject.FindObjectsOfType(typeof(GameObject));
+        foreach (GameObject go in objects)
         {
-            if (pPotionIcon.tag == "Soul")
+            if (go.tag == "Soul")
             {
                 if (_mode != eMonsterMode.MM_Demage_Active)
                 {
                     if (this.gameObject.IntersectBoxCollider2D(
-                        pPotionIcon, new Vector2(60, 110)))
+                        go, new Vector2(60, 110)))
                     {
-                        Soul soul = pPotionIcon.GetComponent<Soul>();
+                        Soul soul = go.GetComponent<Soul>();
                         // Souls already held or leaving are ignored, but the scan still stops on
                         // them.
                         if (soul.Mode != Soul.eSoulMode.SM_AtSpider &&
@@ -162,13 +162,13 @@ public class MonsterSpider : Monster
                     }
                 }
             }
-            else if (pPotionIcon.tag == "Spell_Fire_Fire")
+            else if (go.tag == "Spell_Fire_Fire")
             {
-                if (this.renderer.bounds.Intersects(pPotionIcon.renderer.bounds))
+                if (this.renderer.bounds.Intersects(go.renderer.bounds))
                 {
                     // Fire only kills when the two centres are less than 50 units apart
                     // vertically.
-                    if (Mathf.Abs(renderer.bounds.center.y - pPotionIcon.renderer.bounds.center.y) < 50)
+                    if (Mathf.Abs(renderer.bounds.center.y - go.renderer.bounds.center.y) < 50)
                     {
                         SetMode(eMonsterMode.MM_Demage_Killed);
                     }

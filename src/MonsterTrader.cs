@@ -121,7 +121,7 @@ public class MonsterTrader : Monster
 
         go = (GameObject)Instantiate(Resources.Load("FlyingCoins"));
         // Coins fly from a fixed screen point, y 394, to the trader.
-        go.transform.position = new Vector3(560f, -310f + 704, 0f);
+        go.transform.position = new Vector3(560f, 394f, 0f);
         go.GetComponent<FlyingCoins>().TargetPos = transform.position;
 
         Game.Play(Game.game.SoundCoins);

@@ -604,7 +604,7 @@ public class Soul : Actor
 			{
 				SetMode(eSoulMode.SM_Normal);
 				_demageTime = DEMAGE_TIME_SPY;
-				_anim.SetInteger("IdAnim", DEMAGE_SPEED_THIEF);
+				_anim.SetInteger("IdAnim", 10);
 				return true;
 			}
 		}
@@ -619,13 +619,13 @@ public class Soul : Actor
 		
 		// The soul wraps around: leaving at the right edge (x > 640) brings it back at the left,
 		// and leaving at the bottom (y < -426) brings it back at the top.
-		if (transform.position.x > 640.0f)
+		if (transform.position.x > Game.SCREEN_RIGHT)
 		{
-			transform.position = new Vector3(-640, transform.position.y, 0);
+			transform.position = new Vector3(Game.SCREEN_LEFT, transform.position.y, 0);
 		}
-		if (transform.position.y < -426.0f)
+		if (transform.position.y < Game.SCREEN_BOTTOM)
 		{
-			transform.position = new Vector3(transform.position.x, 426, 0);
+			transform.position = new Vector3(transform.position.x, Game.SCREEN_TOP, 0);
 		}
 	}
 
@@ -678,8 +678,7 @@ public class Soul : Actor
 					switch (go.tag) 
 					{
 					case "Kettle":
-						Kettle _kettle = go.GetComponent<Kettle>();
-						PutToKettle (_kettle);
+						PutToKettle(go.GetComponent<Kettle>());
 						break;
 					case "Cage":
 						PutToCage(go.GetComponent<Station>());
@@ -1031,7 +1030,7 @@ public class Soul : Actor
 					// spit the timer is reset to 15 s.
 					if (UnityEngine.Random.Range(0, 50) == 25)
 					{
-						_demageTime = DEMAGE_BY_SPIDER_TIME + 3;
+						_demageTime = DEMAGE_SPEED_SPIT;
 						
 						Game.Play(Game.game.SoundSoulSpit);
 
