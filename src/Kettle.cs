@@ -45,12 +45,12 @@ public class Kettle : Station
 	
 	void Start()
 	{
-		_goFire = MeldaviaExtensions.FindChildByName(gameObject, "Kettle_Fire");
-		_renWater = MeldaviaExtensions.FindChildByName(gameObject, "Kettle_Content").GetComponent<SpriteRenderer>();
-		_renBubbles = MeldaviaExtensions.FindChildByName(gameObject, "Kettle_Content_Anim").GetComponent<SpriteRenderer>();
+		_goFire = gameObject.FindChildByName("Kettle_Fire");
+		_renWater = gameObject.FindChildByName("Kettle_Content").GetComponent<SpriteRenderer>();
+		_renBubbles = gameObject.FindChildByName("Kettle_Content_Anim").GetComponent<SpriteRenderer>();
 		
 		_firePositionOrig = _goFire.transform.position;
-		DevilSmall = MeldaviaExtensions.FindChildByTag(gameObject, "DevilSmall").GetComponent<Monster>();
+		DevilSmall = gameObject.FindChildByTag("DevilSmall").GetComponent<Monster>();
 		DevilSmall.Init();
 
 		SetColor();
@@ -109,7 +109,7 @@ public class Kettle : Station
 		
 		Kettle k = go.GetComponent<Kettle>();
 
-		k._fireState = 1 * Actor.GetParamInt(node, "FireState", KETTLE_FIRE_LIVE);
+		k._fireState = Actor.GetParamInt(node, "FireState", KETTLE_FIRE_LIVE);
 		if (Actor.Style == "Kettle1")
 		{
 			k.Type = Globals.eActorTypes.A_Kettle;
@@ -229,7 +229,7 @@ public class Kettle : Station
 	
 	public bool IsWorking()
 	{
-		return (_fireState > 0 && _waterState > 0) ? true : false;
+		return _fireState > 0 && _waterState > 0;
 	}
 	
 	public void SoulSaved()
@@ -299,7 +299,7 @@ public class Kettle : Station
 	
 	public void SetToDemaged()
 	{
-		SpriteRenderer r= MeldaviaExtensions.FindChildByName(gameObject, "Kettle").GetComponent<SpriteRenderer>();
+		SpriteRenderer r= gameObject.FindChildByName("Kettle").GetComponent<SpriteRenderer>();
 		r.color = new Color(1.0f, 0.0f, 0.0f, 1.0f);
 	}
 }
