@@ -67,7 +67,7 @@ public class GUI_IAP : MonoBehaviour
 		else if (Config.Cfg.No_ADS == false &&
 			(NoADSLocalStoreInfo.GoodsBalances != null) &&
 			(NoADSLocalStoreInfo.GoodsBalances.Count > 0) &&
-			(NoADSLocalStoreInfo.GoodsBalances[((Soomla.Store.VirtualItem)NoADSLocalStoreInfo.VirtualGoods[0]).ItemId] == 1) 
+			(NoADSLocalStoreInfo.GoodsBalances[NoADSLocalStoreInfo.VirtualGoods[0].ItemId] == 1) 
 		)
 		{
 			Config.Cfg.No_ADS = true;

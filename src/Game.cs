@@ -313,8 +313,6 @@ public class Game : MonoBehaviour
 		
 		// LoadLevel runs "scLevelEnd" as soon as the level is won, so the stats are saved and the
 		// resource totals copied first.
-		GameObject btnReplay = GameObject.Find("btnReplay");
-
 		if (IsLevelEnd())
 		{
 			Config.SaveStatInfo(true);
@@ -331,8 +329,8 @@ public class Game : MonoBehaviour
 			if (_btnReplayTweener == null)
 			{
 				Game.Play(Game.game.SoundLostGame);
-				GameObject btnReplay2 = GameObject.Find("btnReplay");
-				_btnReplayTweener = HOTween.To(btnReplay2.transform, 0.3f,
+				GameObject btnReplay = GameObject.Find("btnReplay");
+				_btnReplayTweener = HOTween.To(btnReplay.transform, 0.3f,
 				                               new TweenParms().Prop("localScale", new Vector3(1.3f, 1.3f)).Loops(-1, LoopType.Yoyo).Ease(EaseType.EaseOutSine));
 			}
 		}

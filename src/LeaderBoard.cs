@@ -32,7 +32,7 @@ public class LeaderBoard : MonoBehaviour
 		transform.position = new Vector3( transform.position.x, pos, transform.position.z );
         
         GameObject tmpBtnBack = GameObject.Find("btnBack");
-        _buttonBack = (Button)tmpBtnBack.GetComponent<Button>();
+        _buttonBack = tmpBtnBack.GetComponent<Button>();
         // The back button's behaviour depends on whether a level set is active, so this handler
         // replaces any scene load on the button.
         _buttonBack.MouseUpAsButtonEvent += BtnBack_OnMouseUpAsButton;
@@ -76,7 +76,7 @@ public class LeaderBoard : MonoBehaviour
 		leaderBoardAr = new GameObject[ga.ScoreTop5.Length];
 		for( int ii = 0 ; ii < ga.ScoreTop5.Length ; ii++)
 		{
-			GameObject tmpLB=(UnityEngine.GameObject)GameObject.Instantiate(Resources.Load("Menu/LBPlayerItem"));
+			GameObject tmpLB=(GameObject)Instantiate(Resources.Load("Menu/LBPlayerItem"));
 			tmpLB.GetComponent<LBPlayerItem>().Score=ga.ScoreTop5[ii].score;
 			tmpLB.GetComponent<LBPlayerItem>().PlayerName=ga.ScoreTop5[ii].PlayerName;
 			// The local player's row is drawn in red, matched by name, so every row with the same

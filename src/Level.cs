@@ -128,17 +128,15 @@ public class Level : MonoBehaviour {
 		Souls4Water = 0;
 		Stations4Water = 0;
 
-		Sprite _backgroundSprite = (Sprite)Resources.Load("Background_" + Game.LevelSet, typeof(Sprite));
+		Sprite backgroundSprite = (Sprite)Resources.Load("Background_" + Game.LevelSet, typeof(Sprite));
 		
 		GameObject back =  GameObject.FindGameObjectWithTag("Background");
-		back.GetComponent<SpriteRenderer>().sprite = _backgroundSprite;
+		back.GetComponent<SpriteRenderer>().sprite = backgroundSprite;
 		
 		XmlDocument xmlDoc = new XmlDocument();
-		string fileName = string.Empty;
-		
 		// The "#,0" format gives the plain number for small values, e.g. set 1 level 6 loads
 		// Data/Set_1/Level_1_6.
-		fileName = string.Format("Data/Set_{0}/Level_{0}_{1}", Game.LevelSet.ToString("#,0"), Game.LevelNo.ToString("#,0"));
+		string fileName = string.Format("Data/Set_{0}/Level_{0}_{1}", Game.LevelSet.ToString("#,0"), Game.LevelNo.ToString("#,0"));
 		
 		try
 		{
@@ -185,8 +183,7 @@ public class Level : MonoBehaviour {
 		}
 		catch (Exception ex)
 		{
-			string s = ex.Message;
-			Console.WriteLine(s);
+			Console.WriteLine(ex.Message);
 
 			return false;
 		}

@@ -71,17 +71,17 @@ public class LevelEnd : MonoBehaviour
         StartCoroutine(ga.ProcessFileStateInfo(false));
         StartCoroutine(ga.GetScore(Game.LevelSet, Game.LevelNo));
 
-        GameObject btnNextObj = GameObject.Find("btnNext");
-        _btnNext = btnNextObj.GetComponent<Button>();
+        GameObject obj = GameObject.Find("btnNext");
+        _btnNext = obj.GetComponent<Button>();
         _btnNext.MouseUpAsButtonEvent += new Button.EventHandler_MouseUpAsButton(BtnNext_OnMouseUpAsButton);
 
-        btnNextObj = GameObject.Find("btnReplay");
-        _btnReplay = btnNextObj.GetComponent<Button>();
+        obj = GameObject.Find("btnReplay");
+        _btnReplay = obj.GetComponent<Button>();
         _btnReplay.MouseUpAsButtonEvent += new Button.EventHandler_MouseUpAsButton(BtnReplay_OnMouseUpAsButton);
         
 
-        btnNextObj = GameObject.Find("btnMenu");
-        _btnMenu = btnNextObj.GetComponent<Button>();
+        obj = GameObject.Find("btnMenu");
+        _btnMenu = obj.GetComponent<Button>();
         _btnMenu.MouseUpAsButtonEvent += new Button.EventHandler_MouseUpAsButton(BtnMenu_OnMouseUpAsButton);
 
         resList = new List<GameObject>();
@@ -132,7 +132,7 @@ public class LevelEnd : MonoBehaviour
         // The final score is the coins plus one point per leftover resource. For example, 40 coins
         // with water 5, wood 3 and coal 2 give 50. The tween chain must add up to this same
         // figure.
-        ScoreSum = scoreDest + iResWater + iResDestWood + iResCoal;
+        ScoreSum = scoreDest + iResDestWater + iResDestWood + iResDestCoal;
 
 		// The results table is indexed from zero, while LevelSet and LevelNo count from 1, so both
 		// need the -1.

@@ -45,7 +45,6 @@ public class Menu : MonoBehaviour
 			StartCoroutine (adv.ShowBigBannerAndHideSmallEverySecond ());
 
 		//	statistics
-		List<string> lst = Config.ReadStatInfo ();
 		GameAnalytics ga = GetComponent<GameAnalytics> ();
 		StartCoroutine ( ga.ProcessFileStateInfo (false));
 

@@ -8,10 +8,10 @@ public class MenuLevelSelect : MonoBehaviour
 	{
 		GameObject background =	GameObject.Find("Background");
 		// LevelSet is 1-based, so sets 1..5 map to Backrounds[0..4].
-		background.GetComponent<SpriteRenderer>().sprite = Backrounds[(int)Game.LevelSet - 1];
+		background.GetComponent<SpriteRenderer>().sprite = Backrounds[Game.LevelSet - 1];
 		
-		GameObject TitleSet = (GameObject)Instantiate (Resources.Load (string.Format("Menu/Title{0}", Game.LevelSet)));
-		TitleSet.transform.position = new Vector3 (-530.0f, 440.0f, 0.0f);
+		GameObject titleSet = (GameObject)Instantiate (Resources.Load (string.Format("Menu/Title{0}", Game.LevelSet)));
+		titleSet.transform.position = new Vector3 (-530.0f, 440.0f, 0.0f);
 		
 		for (int i = 0; i < 20; i ++)
 		{
@@ -23,10 +23,10 @@ public class MenuLevelSelect : MonoBehaviour
 			ButtonLevel b = bt.GetComponent<ButtonLevel>();
 			b.Level = i + 1;
 			
-			int score = Config.Cfg.Results [(int)Game.LevelSet - 1, i];
+			int score = Config.Cfg.Results [Game.LevelSet - 1, i];
 			int prevscore = -1;
 			if (i > 0)
-				prevscore = Config.Cfg.Results [(int)Game.LevelSet - 1, i - 1];
+				prevscore = Config.Cfg.Results [Game.LevelSet - 1, i - 1];
 			else
 				prevscore = 0;
 			
@@ -41,7 +41,7 @@ public class MenuLevelSelect : MonoBehaviour
 				b.Score = score;
 			
 			// LevelRecords is flat with 20 entries per set, so set 2, level 3 is index 22.
-			b.Robots = Config.ComputeRobotStarsByScore (score, Level.LevelRecords [((int)Game.LevelSet - 1) * 20 + i]);
+			b.Robots = Config.ComputeRobotStarsByScore (score, Level.LevelRecords [(Game.LevelSet - 1) * 20 + i]);
 		}
 	}
 	
