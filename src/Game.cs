@@ -141,10 +141,10 @@ public class Game : MonoBehaviour
 		float currentAspectRatio = (float)Screen.width / Screen.height;
 		Camera.main.projectionMatrix = Matrix4x4.Scale(new Vector3(currentAspectRatio / designAspectRatio, 1, 1)) * Camera.main.projectionMatrix;
 
-		GameObject go2 = GameObject.Find("DebugText");
-		if (go2 != null)
+		GameObject debugText = GameObject.Find("DebugText");
+		if (debugText != null)
 		{
-			TextMesh tmesh = go2.GetComponent<TextMesh>();
+			TextMesh tmesh = debugText.GetComponent<TextMesh>();
 			
 			tmesh.text = string.Format("Set:{0} Lvl:{1}", LevelSet, LevelNo);
 		}
@@ -168,11 +168,11 @@ public class Game : MonoBehaviour
 				Touch t = Input.GetTouch(i);
 				// Touches only collect coins from souls leaving; dragging is driven by the Fire1
 				// button below.
-				RaycastHit2D[] hits2 = Physics2D.RaycastAll(Camera.main.ScreenToWorldPoint(t.position), Vector2.zero);
+				RaycastHit2D[] hits = Physics2D.RaycastAll(Camera.main.ScreenToWorldPoint(t.position), Vector2.zero);
 				
-				if (t.phase == TouchPhase.Began && hits2.Length > 0)
+				if (t.phase == TouchPhase.Began && hits.Length > 0)
 				{
-					foreach (RaycastHit2D hit in hits2)
+					foreach (RaycastHit2D hit in hits)
 					{
 						GameObject go = hit.collider.gameObject;
 						

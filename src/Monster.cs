@@ -86,8 +86,8 @@ public class Monster : Actor
                 animIndex = 6;
                 Game.Play(Game.game.SoundEffect_Fart);
 
-                GameObject go2 = (GameObject)Instantiate(Resources.Load("Smoke_Small"));
-                go2.transform.position = transform.position;
+                GameObject go = (GameObject)Instantiate(Resources.Load("Smoke_Small"));
+                go.transform.position = transform.position;
             }
             _anim.SetFloat("fAnim", animIndex);
             _anim.Play("treeDevilSmall", 0, 0f);
